@@ -1,0 +1,148 @@
+-- dbprocessUI database, plainest working form: only the tables and columns the jobs use, each
+-- keyed <Table>ID. For MariaDB started in MSSQL mode by stubs/start-db.sh. A table's Edt column
+-- comment is its sync code (FieldList.flddesc): 'M..' master, 'T..' transaction.
+
+CREATE TABLE Company (
+  CompanyId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  HoLocId varchar(40),
+  ActivePhId varchar(40),
+  DBInitialVerDt datetime
+);
+
+CREATE TABLE TranNo (
+  TranNoId varchar(40) NOT NULL PRIMARY KEY,
+  Pfix varchar(10) NOT NULL DEFAULT '0',
+  LastNo int NOT NULL DEFAULT 0,
+  Edt datetime
+);
+INSERT INTO TranNo (TranNoId, Pfix, LastNo) VALUES ('#TRANOCOMMAN', '0', 0);
+
+-- SQL Server's column catalog as the code reads it.
+CREATE VIEW FieldList AS
+SELECT c.TABLE_NAME AS tblname, c.COLUMN_NAME AS name, c.DATA_TYPE AS type,
+       COALESCE(c.CHARACTER_MAXIMUM_LENGTH, c.NUMERIC_PRECISION) AS length,
+       CASE t.TABLE_TYPE WHEN 'VIEW' THEN 'V' ELSE 'U' END AS tbltype,
+       c.COLUMN_COMMENT AS flddesc
+FROM information_schema.COLUMNS c
+JOIN information_schema.TABLES t ON t.TABLE_SCHEMA = c.TABLE_SCHEMA AND t.TABLE_NAME = c.TABLE_NAME
+WHERE c.TABLE_SCHEMA = DATABASE();
+
+DELIMITER //
+CREATE PROCEDURE GetEntryDT()
+BEGIN
+  SELECT NOW();
+END //
+DELIMITER ;
+
+-- AnyScriptFolder
+CREATE TABLE OneTimeScript (
+  OneTimeScriptID varchar(40) NOT NULL PRIMARY KEY,
+  ScriptName varchar(200),
+  LocId varchar(40),
+  PhID varchar(40),
+  EDt datetime,
+  TNo varchar(40),
+  UID varchar(40),
+  UN varchar(100),
+  MID varchar(40),
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0
+);
+
+-- DataForSync
+CREATE TABLE SyncMast (
+  SyncMastId varchar(40) NOT NULL PRIMARY KEY,
+  Dt datetime,
+  Fdt datetime,
+  Tdt datetime,
+  SlNo int,
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0,
+  Edt datetime,
+  FileName varchar(200),
+  Remark varchar(200),
+  LocId varchar(40),
+  WithBackLog int,
+  TNo varchar(40),
+  LastTno varchar(40)
+);
+
+CREATE TABLE LocSec (
+  LocSecId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  BrPfix varchar(10),
+  Edt datetime
+);
+
+CREATE TABLE AcMast (
+  AcMastId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  Type int,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0,
+  Edt datetime COMMENT 'M1'
+);
+
+CREATE TABLE AllMast (
+  AllMastId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0,
+  Edt datetime COMMENT 'M2'
+);
+
+CREATE TABLE AcTran (
+  AcTranId varchar(40) NOT NULL PRIMARY KEY,
+  AcMastId varchar(40),
+  Amount decimal(18,2),
+  LocId varchar(40),
+  PhId varchar(40),
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0,
+  Edt datetime COMMENT 'T5'
+);
+
+-- The account and all-master trees that GenerateAcTree and GenerateAllTree rebuild.
+CREATE TABLE AcList (
+  AcListId varchar(40) NOT NULL PRIMARY KEY,
+  AcMastId varchar(40),
+  Name varchar(100)
+);
+
+CREATE TABLE AllList (
+  AllListId varchar(40) NOT NULL PRIMARY KEY,
+  AllMastId varchar(40),
+  Name varchar(100)
+);
+
+DELIMITER //
+CREATE PROCEDURE GenerateAcTree()
+BEGIN
+  DELETE FROM AcList;
+  INSERT INTO AcList (AcListId, AcMastId, Name) SELECT AcMastId, AcMastId, Name FROM AcMast WHERE R = 0;
+END //
+CREATE PROCEDURE GenerateAllTree()
+BEGIN
+  DELETE FROM AllList;
+  INSERT INTO AllList (AllListId, AllMastId, Name) SELECT AllMastId, AllMastId, Name FROM AllMast WHERE R = 0;
+END //
+DELIMITER ;
+
+-- DbClean
+
+-- XmlToDb and DbUpdate
+
+-- UserMasterData
+
+-- Image sync and the public calls of DbProcessHelper

@@ -1,0 +1,10 @@
+namespace DataAccess
+{
+    public enum EntryEnum
+    {
+        Add,
+        MainEntry,
+        InsertMethod,
+        NoEntryType
+    }
+}

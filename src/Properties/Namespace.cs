@@ -1,0 +1,4 @@
+// The namespace of the project's settings and resources, which DbProcessHelper imports.
+namespace dbprocessUI.Properties
+{
+}
