@@ -140,6 +140,32 @@ END //
 DELIMITER ;
 
 -- DbClean
+CREATE TABLE MenuDesignerItem (
+  MenuDesignerItemId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  Edt datetime
+);
+
+CREATE TABLE MenuItem (
+  MenuItemId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  Edt datetime
+);
+
+CREATE TABLE Form (
+  FormId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100),
+  Edt datetime
+);
+
+-- MenuItem rebuilt from MenuDesignerItem.
+DELIMITER //
+CREATE PROCEDURE MenuDesignerToMenuItem()
+BEGIN
+  DELETE FROM MenuItem;
+  INSERT INTO MenuItem (MenuItemId, Name, Edt) SELECT MenuDesignerItemId, Name, Edt FROM MenuDesignerItem;
+END //
+DELIMITER ;
 
 -- XmlToDb and DbUpdate
 

@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Stand-in for SQL Server: starts Debian's MariaDB in MSSQL mode ([name] quoting), with
 # case-insensitive table names, on 127.0.0.1:3306 in its own data folder, and creates the
-# login sa/sa and the databases the runs use (jag, CleanAc), each loaded from db/schema.sql.
+# login sa/sa and the databases the runs use (jag, CleanAc), each loaded from db/schema.sql and
+# stubs/catalog.sql.
 # Running it again leaves a running server and existing databases as they are.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
@@ -27,6 +28,6 @@ client -e "CREATE USER IF NOT EXISTS 'sa'@'%' IDENTIFIED BY 'sa'; GRANT ALL ON *
 for db in jag CleanAc "$@"; do
   if [ -z "$(client -N -e "SHOW DATABASES LIKE '$db'")" ]; then
     client -e "CREATE DATABASE \`$db\`"
-    client "$db" < "$here/../db/schema.sql"
+    cat "$here/../db/schema.sql" "$here/catalog.sql" | client "$db"
   fi
 done

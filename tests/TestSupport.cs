@@ -30,7 +30,7 @@ public static class Db
     public static string Fresh(string name)
     {
         Mariadb(null, "DROP DATABASE IF EXISTS `" + name + "`; CREATE DATABASE `" + name + "`;");
-        Mariadb(name, File.ReadAllText(Path.Combine(Root, "db", "schema.sql")));
+        Mariadb(name, File.ReadAllText(Path.Combine(Root, "db", "schema.sql")) + File.ReadAllText(Path.Combine(Root, "stubs", "catalog.sql")));
         Use(name);
         return name;
     }
