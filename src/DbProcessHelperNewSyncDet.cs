@@ -1264,7 +1264,7 @@ namespace dbprocessUI
                 //if LastTno column exists in syncMast
                 if (syncMastDs.Tables["SyncMast"].Columns.Contains("LastTno"))
                 {
-                    tNoDrCollection[0]["LastTno"] = dbProcessHelper.getSyncLastTNo(strCon);
+                    tNoDrCollection[0]["LastTno"] = dbProcessHelper.getSyncLastTNo();
                 }
             }
             dataBase.prepareDsForUpdation(syncMastDs, syncMastDs.Tables["SyncMast"].TableName.ToString(), EntryEnum.NoEntryType);
