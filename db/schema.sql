@@ -142,6 +142,32 @@ DELIMITER ;
 -- DbClean
 
 -- XmlToDb and DbUpdate
+-- The query tables that CleanAc.xml reloads (the menu tables are in the DbClean section).
+CREATE TABLE GqTblMast (
+  GqTblMastId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100)
+);
+
+CREATE TABLE GqRptTbl (
+  GqRptTblId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100)
+);
+
+CREATE TABLE GqRptMast (
+  GqRptMastId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100)
+);
+
+CREATE TABLE GqOperator (
+  GqOperatorId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100)
+);
+
+CREATE TABLE GqField (
+  GqFieldId varchar(40) NOT NULL PRIMARY KEY,
+  Name varchar(100)
+);
+
 
 -- UserMasterData
 

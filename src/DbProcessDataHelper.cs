@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using DataAccess;
 
 namespace dbprocessUI
@@ -71,7 +72,32 @@ namespace dbprocessUI
         /// <summary>each table or column of the file that the database lacks; empty when all are there</summary>
         public string checkDBTableFields(string strXmlFile)
         {
-            throw new NotImplementedException("issue 6");
+            string msg = string.Empty;
+            DataBase dataBase = new DataBase();
+            foreach (DataTable xmlTable in this.xmlToDs(strXmlFile).Tables)
+            {
+                DbCommand command = dataBase.getSqlStringCommand("SELECT name FROM FieldList WHERE tblname = @tblname");
+                dataBase.addInParameter(command, "@tblname", DbType.String, xmlTable.TableName);
+                DataSet fieldDs = new DataSet();
+                using (IDbConnection conn = dataBase.GetConnection())
+                {
+                    dataBase.FillDataset(conn, command, fieldDs, "FieldList");
+                }
+                DataTable fields = fieldDs.Tables["FieldList"];
+                if (fields.Rows.Count == 0)
+                {
+                    msg = msg + " Table not found in database : " + xmlTable.TableName + "\r\n";
+                    continue;
+                }
+                foreach (DataColumn dc in xmlTable.Columns)
+                {
+                    if (fields.Select("name = '" + dc.ColumnName.Replace("'", "''") + "'").Length == 0)
+                    {
+                        msg = msg + " Column not found in database : " + xmlTable.TableName + "." + dc.ColumnName + "\r\n";
+                    }
+                }
+            }
+            return msg;
         }
 
         public bool importAnyMasterDataSet(DataSet masterDs, ref string strMsg)

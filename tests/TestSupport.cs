@@ -1,5 +1,3 @@
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,6 +8,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Common;
 using DataAccess;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Fresh databases from db/schema.sql on the MariaDB that stubs/start-db.sh runs.</summary>
 public static class Db
