@@ -15,7 +15,7 @@ public static class Load
         Db.Mariadb(name, "CREATE TABLE IF NOT EXISTS MenuDesignerItem (MenuDesignerItemId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
             + "CREATE TABLE IF NOT EXISTS MenuItem (MenuItemId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
             + "CREATE TABLE IF NOT EXISTS Form (FormId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
-            + "INSERT INTO MenuItem VALUES ('OLD','Old'); INSERT INTO GqField VALUES ('OLD','Old');"
+            + "INSERT INTO MenuItem (MenuItemId, Name) VALUES ('OLD','Old'); INSERT INTO GqField (GqFieldId, Name) VALUES ('OLD','Old');"
             + "INSERT INTO AcMast (AcMastId, Name) VALUES ('A1','Bank');");
         return name;
     }
@@ -186,7 +186,7 @@ public class DbUpdateTests
     {
         string db = Load.Fresh("t6_dbupdate");
         string dir = Load.Dir("t6_dbupdate");
-        File.WriteAllText(Path.Combine(dir, "PostScript.sql"), "INSERT INTO GqField VALUES ('#F2', 'Posted')\nGO\n");
+        File.WriteAllText(Path.Combine(dir, "PostScript.sql"), "INSERT INTO GqField (GqFieldId, Name) VALUES ('#F2', 'Posted')\nGO\n");
         Form form = open(db, dir);
         Ui.Check(form, "optPostScript", true);
         using (new Boxes(DialogResult.Yes))
