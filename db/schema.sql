@@ -14,6 +14,7 @@ CREATE TABLE TranNo (
   TranNoId varchar(40) NOT NULL PRIMARY KEY,
   Pfix varchar(10) NOT NULL DEFAULT '0',
   LastNo int NOT NULL DEFAULT 0,
+  LocId varchar(40),
   Edt datetime
 );
 INSERT INTO TranNo (TranNoId, Pfix, LastNo) VALUES ('#TRANOCOMMAN', '0', 0);
@@ -72,6 +73,11 @@ CREATE TABLE LocSec (
   LocSecId varchar(40) NOT NULL PRIMARY KEY,
   Name varchar(100),
   BrPfix varchar(10),
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
   Edt datetime
 );
 
@@ -144,5 +150,96 @@ DELIMITER ;
 -- XmlToDb and DbUpdate
 
 -- UserMasterData
+CREATE TABLE ItMast (
+  ItMastId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
+  R int NOT NULL DEFAULT 0,
+  Edt datetime
+);
+
+CREATE TABLE PipeProduct (
+  PipeProductId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
+  R int NOT NULL DEFAULT 0
+);
+
+CREATE TABLE MakeMast (
+  MakeMastId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
+  R int NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Address (
+  AddressId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE AcMem (
+  AcMemId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE UserM (
+  UserMId varchar(40) NOT NULL PRIMARY KEY,
+  RoleMastId varchar(40),
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE NoMast (
+  NoMastId varchar(40) NOT NULL PRIMARY KEY,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40)
+);
+
+CREATE TABLE NoConfig (
+  NoConfigId varchar(40) NOT NULL PRIMARY KEY,
+  NoMastId varchar(40),
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE NoTran (
+  NoTranId varchar(40) NOT NULL PRIMARY KEY,
+  NoMastId varchar(40),
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE LocView (
+  LocViewId varchar(40) NOT NULL PRIMARY KEY,
+  LocSecId varchar(40),
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE LocRight (
+  LocRightId varchar(40) NOT NULL PRIMARY KEY,
+  LocSecId varchar(40),
+  LocId varchar(40),
+  PhId varchar(40)
+);
+
+CREATE TABLE VoucherBillType (
+  VoucherBillTypeId varchar(40) NOT NULL PRIMARY KEY,
+  NoMastId varchar(40)
+);
 
 -- Image sync and the public calls of DbProcessHelper

@@ -702,7 +702,7 @@ namespace dbprocessUI
                 strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
                 strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable ;
                 
-                strSql += strLocCondi ;
+                strSql += " where 1=1 " + strLocCondi ;
                 dataHelper.fillDataToDsByTbl(sourceTable,strSql, dtsView);
                 
                 //=================== LocuView =============================================================
