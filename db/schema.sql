@@ -146,3 +146,63 @@ DELIMITER ;
 -- UserMasterData
 
 -- Image sync and the public calls of DbProcessHelper
+CREATE TABLE ConfigMast (
+  ConfigMastID varchar(40) NOT NULL PRIMARY KEY,
+  IsPDataInSameDB int NOT NULL DEFAULT 0
+);
+
+CREATE TABLE PHSyncMast (
+  PHSyncMastID varchar(40) NOT NULL PRIMARY KEY,
+  R int NOT NULL DEFAULT 0,
+  T int NOT NULL DEFAULT 0,
+  SlNo int,
+  LocId varchar(40),
+  Dt datetime,
+  PhId varchar(40),
+  Fdt datetime,
+  Tdt datetime,
+  Edt datetime,
+  FileName varchar(200),
+  Remark varchar(200),
+  BranchTimeZone varchar(20)
+);
+
+CREATE TABLE PhotoMast (
+  PhotoMastID varchar(40) NOT NULL PRIMARY KEY,
+  LocID varchar(40),
+  EDt datetime,
+  PhID varchar(40),
+  MID varchar(40),
+  OID varchar(40),
+  UN varchar(100),
+  UCID varchar(40),
+  UC varchar(40),
+  AID varchar(40),
+  AP varchar(40),
+  CDT datetime,
+  SecID varchar(40),
+  TNo varchar(40),
+  PartyMastId varchar(40),
+  ImageData longblob,
+  ImageCode varchar(40),
+  PartyNo varchar(40),
+  Name varchar(100)
+);
+
+CREATE TABLE FingerMast (
+  FingerMastID varchar(40) NOT NULL PRIMARY KEY,
+  PhID varchar(40),
+  EDt datetime
+);
+
+CREATE TABLE BackLog (
+  BackLogID varchar(40) NOT NULL PRIMARY KEY,
+  PhID varchar(40),
+  EDt datetime
+);
+
+CREATE TABLE SqlScript (
+  SqlScriptID varchar(40) NOT NULL PRIMARY KEY,
+  Dt datetime,
+  SqlScript text
+);

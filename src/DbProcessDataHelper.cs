@@ -1,5 +1,8 @@
 using System;
 using System.Data;
+using System.Data.Common;
+using BusinessRules;
+using Common;
 using DataAccess;
 
 namespace dbprocessUI
@@ -74,24 +77,74 @@ namespace dbprocessUI
             throw new NotImplementedException("issue 6");
         }
 
+        /// <summary>inserts the DataSet's added rows into their tables in one transaction; false and the error in strMsg when it fails</summary>
         public bool importAnyMasterDataSet(DataSet masterDs, ref string strMsg)
         {
-            throw new NotImplementedException("issue 8");
+            DataBase dataBase = new DataBase();
+            try
+            {
+                using (IDbConnection conn = dataBase.GetConnection())
+                using (IDbTransaction tran = conn.BeginTransaction())
+                {
+                    dataBase.prepareDsForUpdationWithoutEDT(masterDs);
+                    dataBase.UpdateDataset(masterDs, EntryEnum.Add, tran);
+                    tran.Commit();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                strMsg = ex.Message;
+                return false;
+            }
         }
 
+        /// <summary>sets the location and section of every NoConfig row</summary>
         public bool updateNoConfigNoLocAndNoSecId(string strLocId, string strSecId, ref string strMsg)
         {
-            throw new NotImplementedException("issue 8");
+            DataBase dataBase = new DataBase();
+            DbCommand command = dataBase.getSqlStringCommand("UPDATE NoConfig SET LocId = @LocId, SecId = @SecId");
+            dataBase.addInParameter(command, "@LocId", DbType.String, strLocId);
+            dataBase.addInParameter(command, "@SecId", DbType.String, strSecId);
+            return this.executeInTran(dataBase, command, ref strMsg);
         }
 
+        /// <summary>records the script in OneTimeScript as run for the active PhId</summary>
         public bool updateDbVerScriptNameToOneTimeScriptTable(string strScriptName, ref string strMsg)
         {
-            throw new NotImplementedException("issue 8");
+            DataBase dataBase = new DataBase();
+            DbCommand command = dataBase.getSqlStringCommand("INSERT INTO OneTimeScript (OneTimeScriptID, ScriptName, LocId, PhID, EDt)"
+                + " VALUES (@OneTimeScriptID, @ScriptName, @PhID, @PhID, @EDt)");
+            dataBase.addInParameter(command, "@OneTimeScriptID", DbType.String, Utility.GenerateId("OneTimeScript"));
+            dataBase.addInParameter(command, "@ScriptName", DbType.String, strScriptName);
+            dataBase.addInParameter(command, "@PhID", DbType.String, Settings.companyInfo.ActivePHID);
+            dataBase.addInParameter(command, "@EDt", DbType.DateTime, dataBase.GetEntrydt());
+            return this.executeInTran(dataBase, command, ref strMsg);
         }
 
+        private bool executeInTran(DataBase dataBase, DbCommand command, ref string strMsg)
+        {
+            try
+            {
+                using (IDbConnection conn = dataBase.GetConnection())
+                using (IDbTransaction tran = conn.BeginTransaction())
+                {
+                    dataBase.ExecuteNonQuery(tran, command);
+                    tran.Commit();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                strMsg = ex.Message;
+                return false;
+            }
+        }
+
+        /// <summary>the id when a BackLog row has it, else empty</summary>
         public string getBackLogID(string backLogId)
         {
-            throw new NotImplementedException("issue 8");
+            return this.getByPryId(backLogId, LibConstants.BackLogTableName, string.Empty);
         }
     }
 }

@@ -1,7 +1,11 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Data.Common;
 using System.Windows.Forms;
+using BusinessRules;
+using Common;
+using DataAccess;
 
 namespace dbprocessUI
 {
@@ -59,14 +63,49 @@ namespace dbprocessUI
             return Application.StartupPath;
         }
 
+        /// <summary>creates the database with its data file on the server (SQL Server's CREATE DATABASE); false and the error in strMsg when it fails</summary>
         public static bool createMSSQLDatabase(string strServer, string strDbName, string strUsr, string strPwd, bool integratedSecurity, string strDataFile, ref string strMsg)
         {
-            throw new NotImplementedException("issue 8");
+            string strCon = " Server = " + strServer + (integratedSecurity ? ";Integrated Security = SSPI" : ";UID = " + strUsr + ";PWD = " + strPwd);
+            DataBase dataBase = new DataBase(DataBase.getDefaultProviderName(), strCon);
+            DbCommand command = dataBase.getSqlStringCommand("DECLARE @sql nvarchar(4000); "
+                + "SET @sql = N'CREATE DATABASE ' + QUOTENAME(@DbName) + N' ON (NAME = ' + QUOTENAME(@DbName) "
+                + "+ N', FILENAME = N''' + REPLACE(@DataFile, N'''', N'''''') + N''')'; EXEC (@sql)");
+            dataBase.addInParameter(command, "@DbName", DbType.String, strDbName);
+            dataBase.addInParameter(command, "@DataFile", DbType.String, strDataFile);
+            try
+            {
+                using (IDbConnection conn = dataBase.GetConnection())
+                {
+                    command.Connection = (DbConnection)conn;
+                    command.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                strMsg = ex.Message;
+                return false;
+            }
         }
 
+        /// <summary>makes the server login ogle a user and owner of the current database</summary>
         public static bool createOgleUser(ref string strMsg)
         {
-            throw new NotImplementedException("issue 8");
+            DataBase dataBase = new DataBase();
+            try
+            {
+                using (IDbConnection conn = dataBase.GetConnection())
+                {
+                    dataBase.ExecuteNonQuery(conn, CommandType.Text, "CREATE USER [ogle] FOR LOGIN [ogle]; EXEC sp_addrolemember N'db_owner', N'ogle'");
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                strMsg = ex.Message;
+                return false;
+            }
         }
 
         public static bool compareAndSyncDbSnap(string strServer, string strDbName, string strUsr, string strPwd, ref string strMsg)
@@ -84,19 +123,29 @@ namespace dbprocessUI
             return DbSnapTool.getVersionName();
         }
 
+        /// <summary>creates the folders of the image sync under appPath</summary>
         public static void setDirectories(string appPath)
         {
-            throw new NotImplementedException("issue 8");
+            Directory.CreateDirectory(appPath + LibConstants.ImageDataFolderName);
+            Directory.CreateDirectory(appPath + LibConstants.ImageRejectedFolderName);
         }
 
+        /// <summary>packs the file into the archive with 7-Zip</summary>
         public static void compressFile(string strSourceFile, string strArchive)
         {
-            throw new NotImplementedException("issue 8");
+            runFile("7za", "a \"" + toLocalPath(strArchive) + "\" \"" + toLocalPath(strSourceFile) + "\"");
         }
 
+        /// <summary>unpacks the archive into the folder with 7-Zip, overwriting</summary>
         public static void deCompressFile(string strDestFolder, string strArchive)
         {
-            throw new NotImplementedException("issue 8");
+            runFile("7za", "x -y \"" + toLocalPath(strArchive) + "\" \"-o" + toLocalPath(strDestFolder) + "\"");
+        }
+
+        /// <summary>the callers' backslash paths in this system's form, for the outside program</summary>
+        private static string toLocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace BusinessRules
         public const string FingerMastTableName = "FingerMast";
         public const string BackLogTableName = "BackLog";
         public const string TbldsTblnameCOLUMN = "tblname";
-        public const string PhSyncMastIDCOLUMN = "PHSyncMastId";
+        public const string PhSyncMastIDCOLUMN = "PHSyncMastID";
         public const string RCOLUMN = "R";
         public const string TCOLUMN = "T";
         public const string SlNoCOLUMN = "SlNo";
