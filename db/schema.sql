@@ -265,6 +265,7 @@ CREATE TABLE NoConfig (
   NoConfigId varchar(40) NOT NULL PRIMARY KEY,
   NoMastId varchar(40),
   LocId varchar(40),
+  SecId varchar(40),
   PhId varchar(40)
 );
 
@@ -297,7 +298,12 @@ CREATE TABLE VoucherBillType (
 -- Image sync and the public calls of DbProcessHelper
 CREATE TABLE ConfigMast (
   ConfigMastID varchar(40) NOT NULL PRIMARY KEY,
-  IsPDataInSameDB int NOT NULL DEFAULT 0
+  IsPDataInSameDB int NOT NULL DEFAULT 0,
+  LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40)
 );
 
 CREATE TABLE PHSyncMast (

@@ -41,7 +41,7 @@ public class ImageAndDbProcessHelperTests : IDisposable
         Db.Fresh(db + "_P");
         Db.Fresh(db);
         string photoDb = inSameDb ? db + "_P" : db;
-        Db.Mariadb(db, "INSERT INTO ConfigMast VALUES ('C1', " + (inSameDb ? 1 : 0) + ");");
+        Db.Mariadb(db, "INSERT INTO ConfigMast (ConfigMastID, IsPDataInSameDB) VALUES ('C1', " + (inSameDb ? 1 : 0) + ");");
         Db.Mariadb(photoDb, "INSERT INTO PhotoMast (PhotoMastID, LocID, EDt, PhID, PartyMastId, ImageCode, ImageData, Name) VALUES"
             + " ('P1','PH1',NOW(),'PH1','PM1','I1',x'0102FF','One'), ('P2','PH2',NOW(),'PH2','PM2','I1',x'01','Two');"
             + " INSERT INTO BackLog VALUES ('B1','PH1',NOW());");
@@ -155,9 +155,7 @@ public class ImageAndDbProcessHelperTests : IDisposable
         master.WriteXml("NewXMLMasterFile", XmlWriteMode.WriteSchema);
 
         Db.Fresh("t8_m");
-        // NoConfig belongs to the UserMasterData section of the schema.
-        Db.Mariadb("t8_m", "CREATE TABLE IF NOT EXISTS NoConfig (NoConfigID varchar(40) NOT NULL PRIMARY KEY, LocId varchar(40), SecId varchar(40));"
-            + " INSERT INTO NoConfig (NoConfigID, LocId, SecId) VALUES ('N1','L1','S1');");
+        Db.Mariadb("t8_m", "INSERT INTO NoConfig (NoConfigID, LocId, SecId) VALUES ('N1','L1','S1');");
         new DbProcessHelper().updateMasterXmlToDB();
         File.Delete("NewXMLMasterFile");
         Assert.Equal("Bank", Db.Scalar("t8_m", "SELECT Name FROM AcMast WHERE AcMastId = 'A1'"));

@@ -145,6 +145,16 @@ public static class Ui
         c.GetType().GetProperty("Checked").SetValue(c, value);
     }
 
+    /// <summary>answers an open or save file dialog with the path; true when f is one</summary>
+    public static bool FileDialog(Form f, string path)
+    {
+        if (f.GetType().Name != "DialogForm") return false;
+        f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+        Button ok = f.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open");
+        typeof(Control).GetMethod("OnClick", Any).Invoke(ok, new object[] { EventArgs.Empty });
+        return true;
+    }
+
     /// <summary>clicks the button: its Click handlers as InitializeComponent wired them</summary>
     public static void Click(object form, string button)
     {

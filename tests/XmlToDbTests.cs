@@ -8,14 +8,11 @@ using Xunit;
 /// <summary>Databases and files for XmlToDb and DbUpdate.</summary>
 public static class Load
 {
-    /// <summary>a fresh database with the menu tables (DbClean's section) and old menu, query and account rows</summary>
+    /// <summary>a fresh database with old menu, query and account rows</summary>
     public static string Fresh(string name)
     {
         Db.Fresh(name);
-        Db.Mariadb(name, "CREATE TABLE IF NOT EXISTS MenuDesignerItem (MenuDesignerItemId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
-            + "CREATE TABLE IF NOT EXISTS MenuItem (MenuItemId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
-            + "CREATE TABLE IF NOT EXISTS Form (FormId varchar(40) NOT NULL PRIMARY KEY, Name varchar(100));"
-            + "INSERT INTO MenuItem (MenuItemId, Name) VALUES ('OLD','Old'); INSERT INTO GqField (GqFieldId, Name) VALUES ('OLD','Old');"
+        Db.Mariadb(name, "INSERT INTO MenuItem (MenuItemId, Name) VALUES ('OLD','Old'); INSERT INTO GqField (GqFieldId, Name) VALUES ('OLD','Old');"
             + "INSERT INTO AcMast (AcMastId, Name) VALUES ('A1','Bank');");
         return name;
     }
