@@ -56,4 +56,50 @@ public class RecScriptTests
         }
         form.Close();
     }
+
+    [Fact]
+    public void ConnectionSwitchesOnlyWhenTheConnectionOpens()
+    {
+        RecScript form = open();
+        Db.Fresh("t2_other");
+        int tries = 0;
+        using (var boxes = new Boxes(f =>
+        {
+            if (!(f is DbConne)) return false;
+            Ui.Set(f, "txtUsr", "sa");
+            Ui.Set(f, "txtPwd", "sa");
+            Ui.Set(f, "txtDatabase", tries++ == 0 ? "t2_missing" : "t2_other");
+            Ui.Click(f, "cmdOk");
+            return true;
+        }))
+        {
+            Db.Use("t_recscript");
+            Ui.Click(form, "button2");
+            Assert.Contains("Connection failed", boxes.All);
+        }
+        Assert.Equal(2, tries);
+        Assert.Equal("t2_other", Ui.Get<TextBox>(form, "txtDatabase").Text);
+        Assert.Equal("t2_other", new DataAccess.DataBase().getDataBaseName());
+        form.Close();
+    }
+
+    [Fact]
+    public void FailedQueryAndBadConnectionRaise()
+    {
+        RecScript form = open();
+        Ui.Set(form, "txtTableName", "AcMast");
+        Ui.Set(form, "txtfilterCondi", "");
+        Ui.Click(form, "cmdGetRec");
+        using (var boxes = new Boxes())
+        {
+            Ui.Set(form, "txtTableName", "NoSuchTable");
+            Ui.Click(form, "cmdGetRec");
+            Assert.Contains("nosuchtable", boxes.All.ToLower());
+        }
+        Assert.Equal(2, form.recDs.Tables[0].Rows.Count);
+        form.Close();
+
+        var bad = new DataAccess.DataBase(DataAccess.DataBase.getDefaultProviderName(), "Server=(local);UID=sa;PWD=wrong;database=t_recscript;Timeout=5");
+        Assert.ThrowsAny<System.Exception>(() => bad.GetConnection());
+    }
 }

@@ -86,6 +86,7 @@ public sealed class Boxes : IDisposable
     private readonly Queue<DialogResult> answers;
     private readonly Func<Form, bool> otherDialog;
     private readonly Timer timer = new Timer { Interval = 100 };
+    private bool handling;
 
     public Boxes(params DialogResult[] answers) : this(null, answers) { }
 
@@ -108,9 +109,11 @@ public sealed class Boxes : IDisposable
                 DialogResult r = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
                 f.DialogResult = r;
             }
-            else if (f.Modal && otherDialog != null && f.DialogResult == DialogResult.None)
+            else if (f.Modal && otherDialog != null && f.DialogResult == DialogResult.None && !handling)
             {
-                otherDialog(f);
+                // after this tick, so that boxes the dialog raises are answered too
+                handling = true;
+                f.BeginInvoke((Action)(() => { try { otherDialog(f); } finally { handling = false; } }));
             }
         }
     }
