@@ -52,7 +52,7 @@ namespace dbprocessUI
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Database :" + this.database + " Detach Process  Failure ! " + ex.Message);
+                MessageBox.Show("Database :" + this.database + " " + this.cmdProcess.Text + " Process  Failure ! " + ex.Message);
             }
         }
     }
