@@ -15,6 +15,10 @@ CREATE TABLE TranNo (
   Pfix varchar(10) NOT NULL DEFAULT '0',
   LastNo int NOT NULL DEFAULT 0,
   LocId varchar(40),
+  PhId varchar(40),
+  UID varchar(40),
+  AID varchar(40),
+  UCID varchar(40),
   Edt datetime
 );
 INSERT INTO TranNo (TranNoId, Pfix, LastNo) VALUES ('#TRANOCOMMAN', '0', 0);

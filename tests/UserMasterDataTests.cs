@@ -143,6 +143,7 @@ INSERT INTO MakeMast (MakeMastId, LocId, R) VALUES ('MK1','BR',0);");
     public void PutInsertsTheFileRowsAndGeneratesTheTrees()
     {
         seed(Db.Fresh("t7_src"));
+        Db.Mariadb("t7_src", "INSERT INTO TranNo (TranNoId, Pfix, LastNo, LocId) VALUES ('SALE','S',7,'BR');");
         createXml(false, false);
         Db.Fresh("t7_dst");
         Db.Mariadb("t7_dst", "INSERT INTO AcMast (AcMastId, Name, Type) VALUES ('A1','Kept',1);");
@@ -161,6 +162,7 @@ INSERT INTO MakeMast (MakeMastId, LocId, R) VALUES ('MK1','BR',0);");
         Assert.Equal("M1,VB1", string.Join(",", Db.Query("t7_dst", "SELECT AllMastId FROM AllList ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0])));
         Assert.Equal("#ADMIN", Db.Scalar("t7_dst", "SELECT UID FROM NoMast WHERE NoMastId = 'N1'"));
         Assert.Equal("HO2", Db.Scalar("t7_dst", "SELECT PhId FROM LocRight WHERE LocRightId = 'LR1'"));
+        Assert.Equal("HO2", Db.Scalar("t7_dst", "SELECT PhId FROM TranNo WHERE TranNoId = 'SALE'"));
     }
 
     [Fact]
