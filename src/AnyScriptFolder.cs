@@ -228,9 +228,11 @@ namespace dbprocessUI
             try
             {
                 DbProcessHelper dph = new DbProcessHelper();
+                string runName = fileName;
                 if (fileName.ToLower().Trim().EndsWith("arithabort.sql"))
                 {
                     string filename = Path.GetTempFileName();
+                    File.Delete(filename);
                     filename = filename.Replace(".tmp", ".sql");
                     string fileContent = string.Empty;
                     using (StreamReader sr = new StreamReader(fileName))
@@ -240,9 +242,8 @@ namespace dbprocessUI
                         // the file is reached.
                         while ((line = sr.ReadLine()) != null)
                         {
-                            // Lines are joined with no separator between them, so the copy holds
-                            // no line breaks.
-                            fileContent += line;
+                            // Each line keeps its line break, so GO and line comments stay on their own lines.
+                            fileContent += line + "\r\n";
                         }
                     }
                     // An empty file is not copied, and the original path runs as is.
@@ -254,13 +255,15 @@ namespace dbprocessUI
                         StreamWriter w = new StreamWriter(filename);
                         w.Write(fileContent);
                         w.Close();
-                        fileName = filename;
+                        runName = filename;
                     }
                 }
                 
                 string st = "osql.exe";
                 DbProcessUIHelper.runFile(st, "/S " + serverName + " /d " + dataBaseName + " /U " + userName + " /P " + passWord +
-                 " /i \"" + fileName + "\"");
+                 " /i \"" + runName + "\"");
+                // The temp copy is removed once it has run.
+                if (runName != fileName) File.Delete(runName);
                 if (defaultPathName.EndsWith("OneTimeScripts"))
                 {
                     FileInfo objLocalFile = new FileInfo(fileName);
@@ -268,7 +271,6 @@ namespace dbprocessUI
                     // fails, the script has still run, and the error shows against this file.
                     updateOneTimeScript(objLocalFile.Name);
                 }
-                Close();
             }
             catch (Exception ex)
             {
@@ -357,9 +359,10 @@ namespace dbprocessUI
                     retvalue = true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                retvalue = false;
+                // A failed lookup stops the run, so a one-time script is not run again on a guess.
+                throw new Exception(ex.Message, ex.InnerException);
             }
             return retvalue;
         }

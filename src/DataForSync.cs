@@ -458,8 +458,8 @@ namespace dbprocessUI
 
         private void fetchDataForSync(string strCon)
         {
-            string frmDt = "";
-            string toDt = "";
+            string frmDt = Common.Utility.CleanDateTime(dtpFdt.Value.ToString());
+            string toDt = Common.Utility.CleanDateTime(dtpTdt.Value.ToString());
 
             // First take only Structure of all the table 
             string strExclude = " 'AcAct','AcList','AllAct','AllList','Company','ConfigDet','ConfigMast','dtproperties','Form','frnkeyref','GQOperator','MenuDesignerItem','MenuItem','Metacol','PLCodeMast','Report','Software','TranNo','VatClass','Work','ywise' ";
@@ -625,9 +625,9 @@ namespace dbprocessUI
             // Single quotes in the location id are doubled, because the value is placed inside a
             // quoted SQL literal.
             DateTime lastTdt = this.getLastTdt(" locid = '" + syncLocId.Replace("'", "''") + "'");
-            if (dtpFdt.Value > lastTdt)
+            if (getSyncMastTdt(ds) < lastTdt)
             {
-                MessageBox.Show(" Last sucessfull updation for the location is " + lastTdt.ToString() + " \n  Xml Data's Tdt is Greater than this date ");
+                MessageBox.Show(" Last sucessfull updation for the location is " + lastTdt.ToString() + " \n  Xml Data's Tdt is Lesser than this date ");
                 return;
             }
 

@@ -308,6 +308,7 @@ namespace dbprocessUI
 			// 
 			this.txtSourcePwd.Location = new System.Drawing.Point(658, 23);
 			this.txtSourcePwd.Name = "txtSourcePwd";
+			this.txtSourcePwd.PasswordChar = '*';
 			this.txtSourcePwd.ReadOnly = true;
 			this.txtSourcePwd.Size = new System.Drawing.Size(93, 20);
 			this.txtSourcePwd.TabIndex = 40;
@@ -401,6 +402,7 @@ namespace dbprocessUI
 				txtSourceUserName.Text = Common.DBConnectionInfo.Instance.userID;
 				txtSourcePwd.Text = Common.DBConnectionInfo.Instance.password;
 			}
+			dlg.Dispose();
 		}
 
 		private DbConne getConString()

@@ -825,7 +825,7 @@ namespace dbprocessUI
 						"     Login       : "+this.txtSourceUsr.Text.ToString().Trim().PadRight(20)+"                 Login       :"+txtDestiUsr.Text.ToString().Trim().PadRight(20)+" \n"+
 						"     Password    : "+this.txtSourcePwd.Text.ToString().Trim().PadRight(20)+"                 Password    :"+txtDestiPwd.Text.ToString().Trim().PadRight(20)+" \n"+
 						"     Database    : "+this.txtSourceDb.Text.Trim().PadRight(20)+"     Database    : "+ txtDestiDb.Text.Trim().PadRight(20)+"                                                     \n"+
-						"     TimeOut     : 100                         TimeOut     : 100                                                          \n" + Keys.LineFeed +
+						"     TimeOut     : 100                         TimeOut     : 100                                                          \n\n" +
 						"   Then Press Connect buttion (eg. Tool Bar 1st Button)                                                    \n"+
 						"   Then Select Actions >> Compare Databases >> By Structure from Menu                                                     \n"+
 						"   Then Select Actions >> Sync Databases >> Sync Databases from Menu                                                     \n"+
@@ -1071,13 +1071,13 @@ namespace dbprocessUI
 				conType="oracle";
 			try
 			{
-				helper.ditachDb(this.txtSourceDb.Text,this.txtSourceServer.Text,
+				helper.attachDb(this.txtSourceDb.Text,this.getFilePath()+"\\"+this.txtSourceDb.Text.Trim()+"_data.mdf",this.txtSourceServer.Text,
 					this.txtSourceUsr.Text,this.txtSourcePwd.Text,conType);
 			}
 			catch(Exception e)
 			{
 				retVal=false;
-				MessageBox.Show("Error! Detach "+this.txtSourceDb.Text+" process failure "+e.ToString());
+				MessageBox.Show("Error! Attach "+this.txtSourceDb.Text+" process failure "+e.ToString());
 			}
 			return retVal;
 		}

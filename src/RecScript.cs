@@ -66,6 +66,11 @@ namespace dbprocessUI
 
         private void button1_Click(object sender, EventArgs e)
         {
+            if (this.recDs == null)
+            {
+                MessageBox.Show(" Please get the records first ");
+                return;
+            }
             // Renaming the table before writing makes the XML element names follow the typed table
             // name; WriteSchema stores the column types with the rows.
             this.recDs.Tables[0].TableName = this.txtTableName.Text;
@@ -113,13 +118,18 @@ namespace dbprocessUI
 
         private void cmdGenScript_Click(object sender, EventArgs e)
         {
+            if (this.recDs == null)
+            {
+                MessageBox.Show(" Please get the records first ");
+                return;
+            }
             bool flag = true;
             if (flag)
             {
                 string insertString = string.Empty;
                 string updateString = string.Empty;
                 string selectString = string.Empty;
-                // Needs a prior successful Get Record, since recDs is only assigned there.
+                // recDs is assigned by a successful Get Record.
                 for (int i = 0; i < this.recDs.Tables[0].Rows.Count; i++)
                 {
                     DataRow row1 = this.recDs.Tables[0].Rows[i];

@@ -65,7 +65,7 @@ namespace dbprocessUI
             con.strServer = "(local)";
             while (connString == string.Empty || connString == null)
             {
-                if (con.ShowDialog(this) != DialogResult.Cancel)
+                if (con.ShowDialog(this) == DialogResult.Cancel)
                 {
                     break;
                 }
@@ -294,10 +294,11 @@ namespace dbprocessUI
 
             if (deniedFile == false)
             {
+                XmlTextReader reader = null;
                 try
                 {
                     FileStream stream = new FileStream(xmlFileName, FileMode.Open);
-                    XmlTextReader reader = new XmlTextReader(stream);
+                    reader = new XmlTextReader(stream);
                     // Stops the reader from resolving external resources that the file refers to.
                     reader.XmlResolver = null;
                     ds.Clear();
@@ -367,6 +368,8 @@ namespace dbprocessUI
                 }
                 catch (Exception ex)
                 {
+                    // Releases the file when reading it failed.
+                    if (reader != null) reader.Close();
                     // Query and duplicate-name failures also arrive here, under this prefix.
                     MessageBox.Show("Invalid File Name." + ex.Message);
                 }

@@ -374,13 +374,12 @@ namespace dbprocessUI
                     MessageBox.Show(" Updating  CleanAc.xml file process is over ");
                 }
                 
-                // Every file in the folder is passed on, whatever its extension; subfolders are
-                // not searched.
+                // Only the folder's .xml files are passed on; subfolders are not searched.
                 foreach (string f in System.IO.Directory.GetFiles(this.txtXmlFile.Text))
                 {
                     // This skips any file whose name ends in cleanac.xml, not just CleanAc.xml, so
                     // it is not loaded a second time.
-                    if (!f.ToLower().EndsWith("cleanac.xml"))
+                    if (!f.ToLower().EndsWith("cleanac.xml") && f.ToLower().EndsWith(".xml"))
                     {
                     updateXmlFile(f);
                     MessageBox.Show(" Updating  " + f + "  file process is over ");
@@ -494,7 +493,7 @@ namespace dbprocessUI
 				txtDestiUsr.Text = Common.DBConnectionInfo.Instance.userID;
 				txtDestiPwd.Text = Common.DBConnectionInfo.Instance.password;
 			}
-		
+			dConn.Dispose();
 		}
 
 

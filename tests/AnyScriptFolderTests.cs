@@ -48,9 +48,12 @@ public class AnyScriptFolderTests
         script(Path.Combine(dir, "a"), "a.sql", "a");
         script(Path.Combine(dir, "a", "deep"), "d.sql", "deep");
 
-        string status = run(dir);
+        var form = (AnyScriptFolder)Program.screenFor(new[] { "AnyScriptFolder", dir })();
+        form.Show();
         Assert.Equal("root1,root2,a,b", ran(db));
-        Assert.EndsWith("Processing is over.", status);
+        Assert.EndsWith("Processing is over.", Ui.Get<TextBox>(form, "txtStatus").Text);
+        Assert.True(form.Visible);
+        form.Close();
 
         run(Path.Combine(dir, "a", "deep", "d.sql"));
         Assert.Equal("root1,root2,a,b,deep", ran(db));
@@ -66,25 +69,31 @@ public class AnyScriptFolderTests
         string dir = Path.Combine(folder("onetime"), "OneTimeScripts");
         script(dir, "20240101_a.sql", "a");
         script(dir, "20260101_b.sql", "b");
+        File.WriteAllText(Path.Combine(dir, "20260102_arithabort.sql"), "INSERT INTO Ran\r\nSELECT 'ab', COUNT(*) FROM Ran;\r\nGO\r\n");
+        // the arithabort copy and its .tmp are removed after the run
+        System.Func<string[]> temp = () => Directory.GetFiles(Path.GetTempPath(), "*.sql").Concat(Directory.GetFiles(Path.GetTempPath(), "*.tmp")).OrderBy(f => f).ToArray();
+        string[] before = temp();
 
         run(dir);
-        Assert.Equal("b", ran(db));
-        var rec = Db.Query(db, "SELECT ScriptName, PhID, LocId, TNo FROM OneTimeScript").Rows;
-        Assert.Single(rec);
+        Assert.Equal("b,ab", ran(db));
+        Assert.Equal(before, temp());
+        var rec = Db.Query(db, "SELECT ScriptName, PhID, LocId, TNo FROM OneTimeScript ORDER BY ScriptName").Rows;
+        Assert.Equal(2, rec.Count);
         Assert.Equal("20260101_b.sql", rec[0]["ScriptName"]);
+        Assert.Equal("20260102_arithabort.sql", rec[1]["ScriptName"]);
         Assert.Equal("PH1", rec[0]["PhID"]);
         Assert.Equal("01", rec[0]["TNo"]);
 
         run(dir);
-        Assert.Equal("b", ran(db));
+        Assert.Equal("b,ab", ran(db));
 
         script(dir, "2026x101_c.sql", "c");
         script(dir, "20270101_d.sql", "d");
         Assert.Contains("fileName is Invalid", run(dir));
-        Assert.Equal("b", ran(db));
+        Assert.Equal("b,ab", ran(db));
 
         Db.Mariadb(db, "DELETE FROM Company;");
         Assert.Contains("Cannot run the OneTimeScripts", run(dir));
-        Assert.Equal("b", ran(db));
+        Assert.Equal("b,ab", ran(db));
     }
 }

@@ -85,15 +85,15 @@ public class DataForSyncTests
         }
     }
 
-    /// <summary>a sync file of location BR1 holding AcMast rows given as id, LocId, Name</summary>
-    private static string file(params string[] rows)
+    /// <summary>a sync file of location BR1 up to tdt, holding AcMast rows given as id, LocId, Name</summary>
+    private static string file(DateTime tdt, params string[] rows)
     {
         var ds = new DataSet();
         DataTable sync = ds.Tables.Add("SyncMast");
         sync.Columns.Add("SyncMastId");
         sync.Columns.Add("LocId");
         sync.Columns.Add("Tdt", typeof(DateTime));
-        sync.Rows.Add("S9", "BR1", DateTime.Now);
+        sync.Rows.Add("S9", "BR1", tdt);
         DataTable ac = ds.Tables.Add("AcMast");
         ac.Columns.Add("AcMastId");
         ac.Columns.Add("LocId");
@@ -162,7 +162,7 @@ public class DataForSyncTests
     public void UpdateXmlAppliesOnlyRowsOfTheFileLocation()
     {
         ho("INSERT INTO AcMast (AcMastId, LocId, Name) VALUES ('X3', 'BR1', 'old'), ('X4', 'HO', 'ho');");
-        apply(file("X1", "BR1", "new", "X2", "BR2", "other", "X3", "BR1", "changed", "X4", "BR1", "taken"));
+        apply(file(DateTime.Now, "X1", "BR1", "new", "X2", "BR2", "other", "X3", "BR1", "changed", "X4", "BR1", "taken"));
         Assert.Equal("new", ho1("SELECT Name FROM AcMast WHERE AcMastId = 'X1'"));
         Assert.Null(ho1("SELECT Name FROM AcMast WHERE AcMastId = 'X2'"));
         Assert.Equal("changed", ho1("SELECT Name FROM AcMast WHERE AcMastId = 'X3'"));
@@ -170,13 +170,14 @@ public class DataForSyncTests
     }
 
     [Fact]
-    public void UpdateXmlRefusesMissingFileAndFromDateAfterTheLocationsLastSync()
+    public void UpdateXmlRefusesMissingFileAndAFileOlderThanTheLocationsLastSync()
     {
-        // Load puts the last sync of any location (BR2's) into From; BR1's last sync is older
+        // another location (BR2) synced later than BR1: that doesn't hold BR1's file back
         ho("INSERT INTO SyncMast (SyncMastId, Tdt, LocId) VALUES ('S1', '2020-01-01', 'BR1'), ('S2', '2024-01-01', 'BR2');");
         Assert.Contains("Found Invalid xml file name", apply(Path.Combine(Dir, "none.XML")));
-        Assert.StartsWith(" Last sucessfull updation for the location is ", apply(file("X1", "BR1", "new")));
+        Assert.StartsWith(" Last sucessfull updation for the location is ", apply(file(new DateTime(2019, 12, 31), "X1", "BR1", "old")));
         Assert.Null(ho1("SELECT Name FROM AcMast"));
-        Assert.Equal(2L, Convert.ToInt64(ho1("SELECT COUNT(*) FROM SyncMast")));
+        Assert.Equal(" Update XML file process is over ", apply(file(DateTime.Now, "X1", "BR1", "new")));
+        Assert.Equal("new", ho1("SELECT Name FROM AcMast"));
     }
 }

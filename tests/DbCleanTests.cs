@@ -46,6 +46,9 @@ public class DbCleanTests
     {
         rows(Db.Fresh("t5_inbuilt"));
         DbClean form = open();
+        // the stored password is masked
+        Assert.Equal("sa", Ui.Get<TextBox>(form, "txtSourcePwd").Text);
+        Assert.Equal('*', Ui.Get<TextBox>(form, "txtSourcePwd").PasswordChar);
         using (var boxes = new Boxes())
         {
             Ui.Click(form, "cmdDbClean");

@@ -46,13 +46,16 @@ public class RecScriptTests
     }
 
     [Fact]
-    public void EmptyTableNameIsRefused()
+    public void EmptyTableNameAndScriptOrXmlBeforeGetRecordAreRefused()
     {
         RecScript form = open();
         using (var boxes = new Boxes())
         {
             Ui.Click(form, "cmdGetRec");
             Assert.Contains("Please enter tablename", boxes.All);
+            Ui.Click(form, "cmdGenScript");
+            Ui.Click(form, "button1");
+            Assert.Equal(new[] { " Please get the records first ", " Please get the records first " }, boxes.Texts.GetRange(1, 2));
         }
         form.Close();
     }

@@ -26,6 +26,7 @@ public class XMLConvertorTests
         {
             form.Show();
             Assert.Equal("t2_xmlconv", Common.DBConnectionInfo.Instance.dataBaseName);
+            Assert.Contains("t2_xmlconv", Ui.Get<Label>(form, "lblConnection").Text);
 
             Ui.Set(form, "txtTables", "AcMast, NoSuchTable");
             Ui.Click(form, "cmdGet");
