@@ -108,8 +108,6 @@ namespace dbprocessUI
                                            , dsAllRecs, tablename);
                             }
                             string strTruncate = "TRUNCATE TABLE " + tablename;
-                            
-                            dataBase.ExecuteNonQuery(conn, CommandType.Text, strTruncate);
 
                             if (dsAllRecs != null && dsAllRecs.Tables.Count > 0)
                             {
@@ -126,6 +124,9 @@ namespace dbprocessUI
 
                                     dsAllRecs.ExtendedProperties.Add("PrepareDSForUpdation", true);
                                     IDbTransaction tran = conn.BeginTransaction(IsolationLevel.Serializable);
+                                    // The truncate and the reinsert commit together, so a failed
+                                    // reinsert leaves the table's rows in place.
+                                    dataBase.ExecuteNonQuery(tran, CommandType.Text, strTruncate);
                                     if (dsAllRecs.Tables[tablename].Rows.Count > 0)
                                     {
                                         try
@@ -137,7 +138,7 @@ namespace dbprocessUI
                                         {
                                             MessageBox.Show("Updating the '" + tablename
                                                 + "' record is skipped due to Error : \n " + ex.Message);
-                                            tran.Commit();
+                                            tran.Rollback();
                                             dsAllRecs.ExtendedProperties.Remove("PrepareDSForUpdation");
                                             continue;
                                         }
@@ -411,7 +412,7 @@ namespace dbprocessUI
                                         strExeSql = " insert into FV (db,tbl,PryF,PryFV,F,FV)  values('" + (strDbName4Compare ?? string.Empty).Replace("'", "''")
                                                 + "','" + strTableName.Replace("'", "''") + "','" + strPryId.Replace("'", "''") + "','" + strPryKey.Replace("'", "''") + "','" + strColumnName.Replace("'", "''") + "'," + strExeUpdSql + ")";
 
-                                        string connectionstring = "Server=dataserver.example;UID=sa;PWD=<password>;database=ZenviRel;persist security info=True;Timeout=1000";
+                                        string connectionstring = System.Configuration.ConfigurationManager.AppSettings["CompareConString"];
                                         try
                                         {
                                             objDataBase = new DataBase(DataBase.getDefaultProviderName(), connectionstring);
@@ -1099,7 +1100,7 @@ namespace dbprocessUI
             {
                 using (IDbConnection conn = _dbProcessData.GetConnection())
                 {
-                    activePhId = (string)_dbProcessData.ExecuteScalar(conn, CommandType.Text, sql);
+                    activePhId = Convert.ToString(_dbProcessData.ExecuteScalar(conn, CommandType.Text, sql));
                     conn.Close();
                 }
             }
@@ -1298,7 +1299,7 @@ namespace dbprocessUI
             StringBuilder sqlScript = new StringBuilder();
             
             dataXml = dataXml.Replace(Environment.NewLine, "");
-            dataXml = dataXml.Replace("'", "`");
+            dataXml = dataXml.Replace("'", "&apos;");
 
             dataXml = dataXml.Replace("\"", "''");
 
@@ -1374,6 +1375,7 @@ namespace dbprocessUI
             {
                 foreach (DataColumn column in table.PrimaryKey)
                 {
+                    if (column != table.PrimaryKey[0]) sqlScript.Append(" AND");
                     sqlScript.AppendFormat(" {0}.{1}=XML{0}.{1}", table.TableName, column.ColumnName);
                 }
             }
@@ -1698,6 +1700,8 @@ namespace dbprocessUI
                             }
                         }
 
+                        // A short line's missing columns read as blanks.
+                        line = line.PadRight(totLen);
                         int s = 0;
                         string temp = string.Empty;
 
@@ -1729,7 +1733,7 @@ namespace dbprocessUI
                             }
                             if (s == 0)
                             {
-                                temp = line.Substring(s, len - 1);
+                                temp = line.Substring(s, len);
                             }
                             else
                             {
@@ -2053,7 +2057,8 @@ namespace dbprocessUI
         {
             string strMsg = string.Empty;
 
-            if (DbProcessUIHelper.createMSSQLDatabase("dataserver.example\\sqlserver2008", strDBName, "sa", "<password>", false, "D:\\Del\\test.mdf", ref strMsg)
+            System.Collections.Specialized.NameValueCollection settings = System.Configuration.ConfigurationManager.AppSettings;
+            if (DbProcessUIHelper.createMSSQLDatabase(settings["NewDbServer"], strDBName, settings["NewDbUserId"], settings["NewDbPassword"], false, settings["NewDbDataPath"] + "\\" + strDBName + ".mdf", ref strMsg)
                 && DbProcessUIHelper.createOgleUser(ref strMsg)
                 && this.syncSnapWithDatabase())
             {

@@ -263,7 +263,8 @@ namespace dbprocessUI
                     strFile = "xxx";
                 }
 
-                StreamWriter strPreScript = new StreamWriter(strFile);
+                // Only a script run writes a file; the writer is closed however the loop ends.
+                using (TextWriter strPreScript = processType == "SCRIPT" ? new StreamWriter(strFile) : TextWriter.Null)
                 for (int rowNo = 0; rowNo < xmlDs.Tables.Count; rowNo++)
                 {
                     string strPre1 = "";
@@ -343,7 +344,7 @@ namespace dbprocessUI
                                         string strConnection;
                                         strBtr = " insert into FV (db,tbl,PryF,PryFV,F,FV)  values('"+(strDbName4Compare ?? "").Replace("'", "''")+"','"+tblName.Replace("'", "''")+"','" +
                                             pryIdKeyName.Replace("'", "''") + "','" + pryIdValue.Replace("'", "''") + "','" + strInsCmd.Replace("'", "''") + "'," + valueTxt + ")";
-                                        strConnection = "Server=dataserver.example;UID=sa;PWD=<password>;database=CompareDb;persist security info=True;Timeout=1000";
+                                        strConnection = System.Configuration.ConfigurationManager.AppSettings["CompareDbConString"];
                                         dataBase = new DataBase(DataBase.getDefaultProviderName(), strConnection);
                                         try
                                         {
@@ -436,7 +437,6 @@ namespace dbprocessUI
                         }
                     }
                 }
-                strPreScript.Close();
                 MessageBox.Show(" sql gen over for all the table");
             }
         }
@@ -455,7 +455,6 @@ namespace dbprocessUI
             for (int rowNo = 0; rowNo < xmlDs.Tables.Count; rowNo++)
             {
                 tblName = xmlDs.Tables[rowNo].TableName.ToString();
-                TestDataSet.ShowGrid(xmlDs);
                 for (int curRow = 0; curRow < xmlDs.Tables[tblName].Rows.Count; curRow++)
                 {
                     strSql = xmlDs.Tables[tblName].Rows[curRow]["sqlScript"].ToString();
@@ -1001,6 +1000,7 @@ namespace dbprocessUI
                             dataBase.addInParameter(objCommand, "@syncMastId", DbType.String, syncMastId);
 
                             dataBase.ExecuteNonQuery(tran, objCommand);
+                            tran.Commit();
                         }
                         catch (Exception error)
                         {

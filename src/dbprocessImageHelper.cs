@@ -79,7 +79,11 @@ namespace dbprocessUI
 			String strCondi = " edt >= '" + cleanFdt + "' and edt <= '" + cleanTdt + "'";
 			strCondi = strCondi + " AND PhID ='" + Settings.companyInfo.ActivePHID + "'";
 			DataSet imageSyncDs = new DataSet();
-			buildImageSyncDs(imageSyncDs, imageListTbldDs, strCondi);
+			// A table that can't be fetched stops the compose, so no audit row marks its data as sent.
+			if (!buildImageSyncDs(imageSyncDs, imageListTbldDs, strCondi))
+			{
+				return false;
+			}
 			//Feed the Audit Records
 			DataSet phSyncMastDs = new DataSet();
 			phSyncMastDs = insertPHSyncMastToDs(phSyncMastDs, fdt, tdt);
@@ -303,6 +307,10 @@ namespace dbprocessUI
 								DbProcessUIHelper.dsToXml(backLogDs, pathBackLog);
 							}
 						}
+							else
+							{
+								retState = false;
+							}
 						}
 						catch (Exception ex)
 						{
@@ -441,10 +449,10 @@ namespace dbprocessUI
 						}
 						catch (Exception)
 						{
-							sqlTransaction.Rollback();
+							if (sqlTransaction != null) sqlTransaction.Rollback();
 							retState = false;
 						}
-						sqlTransaction.Dispose();
+						if (sqlTransaction != null) sqlTransaction.Dispose();
 					}
 					else
 					{

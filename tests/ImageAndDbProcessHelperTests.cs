@@ -3,7 +3,9 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml;
 using Common;
 using dbprocessUI;
 using Xunit;
@@ -162,5 +164,77 @@ public class ImageAndDbProcessHelperTests : IDisposable
         Assert.Equal(2L, Convert.ToInt64(Db.Scalar("t8_m", "SELECT COUNT(*) FROM AcMast")));
         Assert.Equal(0L, Convert.ToInt64(Db.Scalar("t8_m", "SELECT COUNT(*) FROM Company")));
         Assert.Equal("#H/#ALL", Db.Scalar("t8_m", "SELECT CONCAT(LocId, '/', SecId) FROM NoConfig"));
+    }
+
+    [Fact]
+    public void ComposeImageStopsWhenAnImageTableCannotBeFetched()
+    {
+        Db.Fresh("t8_f");
+        Db.Mariadb("t8_f", "DROP TABLE FingerMast; INSERT INTO PhotoMast (PhotoMastID, LocID, EDt, PhID) VALUES ('P1','PH1',NOW(),'PH1');");
+        Settings.companyInfo.ActivePHID = "PH1";
+        object img = Activator.CreateInstance(Type.GetType("dbprocessUI.DbProcessImageHelper, dbprocessUI"));
+        Directory.CreateDirectory(imageDir);
+        using (var boxes = new Boxes())
+        {
+            Assert.False((bool)call(img, "composeImage", new DateTime(2000, 1, 1), DateTime.Now.AddMinutes(1), imageDir + "\\t8f.X"));
+            Assert.Contains("FingerMast", boxes.All);
+        }
+        Assert.Equal(0L, Convert.ToInt64(Db.Scalar("t8_f", "SELECT COUNT(*) FROM PHSyncMast")));
+    }
+
+    [Fact]
+    public void ReceiveImageDataFailsAndKeepsTheFileWhenTheBackLogIsNotStored()
+    {
+        object img = compose("t8_g", false, "t8bl");
+        // the receiver keeps its personal data in t8_h_P, where backlog B1 already stands
+        Db.Fresh("t8_h_P");
+        Db.Mariadb("t8_h_P", "INSERT INTO BackLog VALUES ('B1','PH1',NOW());");
+        Db.Fresh("t8_h");
+        Db.Mariadb("t8_h", "INSERT INTO ConfigMast (ConfigMastID, IsPDataInSameDB) VALUES ('C1', 1);");
+        Assert.False((bool)call(img, "receiveImageData", "t8bl.P"));
+        Assert.True(File.Exists(imageDir + "/t8bl.P"));
+        File.Delete(imageDir + "/t8bl.P");
+        File.Delete(imageDir + "/t8bl.X");
+    }
+
+    [Fact]
+    public void UpdateFrmSyncDetBySyncMastIdCommitsTheProcedure()
+    {
+        Db.Fresh("t8_d");
+        Db.Mariadb("t8_d", "INSERT INTO SyncMast (SyncMastId, R) VALUES ('S1', 0);"
+            + "CREATE PROCEDURE SyncDetUpdationProcess(syncMastId varchar(40)) UPDATE SyncMast SET R = 1 WHERE SyncMast.SyncMastId = syncMastId;");
+        new DbProcessHelperNewSyncDet().updateFrmSyncDetBySyncMastId("", "S1");
+        Assert.Equal(1L, Convert.ToInt64(Db.Scalar("t8_d", "SELECT R FROM SyncMast")));
+    }
+
+    [Fact]
+    public void BulkUpdateSqlHandsApostrophesToTheXmlDocument()
+    {
+        DataTable table = Load.T("AcMast", "AcMastId,Name", "A1|O'Brien");
+        foreach (DataColumn c in table.Columns) c.ColumnMapping = MappingType.Attribute;
+        var xml = new StringWriter();
+        table.WriteXml(xml, XmlWriteMode.WriteSchema);
+        var fields = new DataSet();
+        fields.Tables.Add(Load.T("FieldList", "tblname,name,type,length", "AcMast|Name|varchar|40"));
+        string sql = new DbProcessHelper().buildBulkUpdateSql(xml.ToString(), table, fields);
+        // the document sp_xml_preparedocument gets: the SQL literal with its quotes undoubled
+        string literal = Regex.Match(sql, "sp_xml_preparedocument @hDoc OUTPUT, '((?:[^']|'')*)'").Groups[1].Value.Replace("''", "'");
+        var doc = new XmlDocument();
+        doc.LoadXml(literal);
+        Assert.Equal("O'Brien", doc.SelectSingleNode("//AcMast/@Name").Value);
+    }
+
+    [Fact]
+    public void ConvertTxtToDSReadsFullFieldsAndAShortLineWhenTheUserGoesOn()
+    {
+        string txt = Path.Combine(Path.GetTempPath(), "t8_fixed.txt");
+        File.WriteAllLines(txt, new[] { "Bob", "AlbertParis " });
+        using (var boxes = new Boxes(DialogResult.Yes))
+        {
+            DataTable t = new DbProcessHelper().convertTxtToDS(txt, "Name(S)[6],City(S)[6]").Tables[0];
+            Assert.Contains("Anyway Do You want to Continue", boxes.All);
+            Assert.Equal(new[] { "Bob", "", "Albert", "Paris" }, t.Rows.Cast<DataRow>().SelectMany(r => new[] { r["Name"], r["City"] }));
+        }
+        File.Delete(txt);
     }
 }
