@@ -123,55 +123,51 @@ namespace dbprocessUI
                 MessageBox.Show(" Please get the records first ");
                 return;
             }
-            bool flag = true;
-            if (flag)
+            string insertString = string.Empty;
+            string updateString = string.Empty;
+            string selectString = string.Empty;
+            // recDs is assigned by a successful Get Record.
+            for (int i = 0; i < this.recDs.Tables[0].Rows.Count; i++)
             {
-                string insertString = string.Empty;
-                string updateString = string.Empty;
-                string selectString = string.Empty;
-                // recDs is assigned by a successful Get Record.
-                for (int i = 0; i < this.recDs.Tables[0].Rows.Count; i++)
+                DataRow row = this.recDs.Tables[0].Rows[i];
+                insertString = string.Empty;
+                updateString = string.Empty;
+                selectString = string.Empty;
+                string tableName = this.txtTableName.Text.ToString().Trim();
+                DbProcessHelper helper = new DbProcessHelper();
+                insertString = helper.getInsertStringByDataRow(row, tableName, this.chkInsertWithCheck.Checked);
+                updateString = helper.getUpdateStringByDataRow(row, tableName);
+                // Insert/update output is the insert script followed by the update script,
+                // joined by two spaces.
+                string scriptString = insertString + "  " + updateString;
+                selectString = helper.getSelectStringByDataRow(row, tableName);
+                // A blank-line separator is added only when the box already holds text, so the
+                // first script has no leading blank lines. The boxes are never cleared, so
+                // each press appends to earlier output.
+                if (this.txtInsertScript.Text.Trim() != string.Empty)
                 {
-                    DataRow row1 = this.recDs.Tables[0].Rows[i];
-                    insertString = string.Empty;
-                    updateString = string.Empty;
-                    selectString = string.Empty;
-                    string tableName = this.txtTableName.Text.ToString().Trim();
-                    DbProcessHelper helper = new DbProcessHelper();
-                    insertString = helper.getInsertStringByDataRow(row1, tableName, this.chkInsertWithCheck.Checked);
-                    updateString = helper.getUpdateStringByDataRow(row1, tableName);
-                    // Insert/update output is the insert script followed by the update script,
-                    // joined by two spaces.
-                    string scriptString = insertString + "  " + updateString;
-                    selectString = helper.getSelectStringByDataRow(row1, tableName);
-                    // A blank-line separator is added only when the box already holds text, so the
-                    // first script has no leading blank lines. The boxes are never cleared, so
-                    // each press appends to earlier output.
-                    if (this.txtInsertScript.Text.Trim() != string.Empty)
-                    {
-                        this.txtInsertScript.Text = this.txtInsertScript.Text + "\r\n\r\n";
-                    }
-                    if (this.txtInsertUpdate.Text.Trim() != string.Empty)
-                    {
-                        this.txtInsertUpdate.Text = this.txtInsertUpdate.Text + "\r\n\r\n";
-                    }
-                    if (this.txtSelectStatement.Text.Trim() != string.Empty)
-                    {
-                        this.txtSelectStatement.Text = this.txtSelectStatement.Text + "\r\n\r\n";
-                    }
-                    this.txtInsertScript.Text = this.txtInsertScript.Text + insertString;
-                    this.txtInsertUpdate.Text = this.txtInsertUpdate.Text + scriptString;
-                    this.txtSelectStatement.Text = this.txtSelectStatement.Text + selectString;
+                    this.txtInsertScript.Text = this.txtInsertScript.Text + "\r\n\r\n";
                 }
-                MessageBox.Show(" Save Process is Over  ");
+                if (this.txtInsertUpdate.Text.Trim() != string.Empty)
+                {
+                    this.txtInsertUpdate.Text = this.txtInsertUpdate.Text + "\r\n\r\n";
+                }
+                if (this.txtSelectStatement.Text.Trim() != string.Empty)
+                {
+                    this.txtSelectStatement.Text = this.txtSelectStatement.Text + "\r\n\r\n";
+                }
+                this.txtInsertScript.Text = this.txtInsertScript.Text + insertString;
+                this.txtInsertUpdate.Text = this.txtInsertUpdate.Text + scriptString;
+                this.txtSelectStatement.Text = this.txtSelectStatement.Text + selectString;
             }
+            MessageBox.Show(" Save Process is Over  ");
         }
 
         private void cmdGetRec_Click(object sender, EventArgs e)
         {
             DataBase dataBase = new DataBase();
-            string str = this.txtTableName.Text.ToString().Trim();
-            if ((this.txtTableName.Text == null) || (str == ""))
+            string tableName = this.txtTableName.Text.ToString().Trim();
+            if ((this.txtTableName.Text == null) || (tableName == ""))
             {
                 MessageBox.Show(" Please enter tablename ");
             }
@@ -189,7 +185,7 @@ namespace dbprocessUI
                 {
                     filterText = this.txtfilterCondi.Text.ToString().Trim();
                 }
-                sqlstr = " select * from " + str + " where " + filterText;
+                sqlstr = " select * from " + tableName + " where " + filterText;
                 dataBase = new DataBase();
                 try
                 {
@@ -213,13 +209,13 @@ namespace dbprocessUI
 
         private string getConString()
         {
-            string str = " Server = " + this.txtServer.Text + ";UID = " + this.txtUserName.Text + ";PWD = " + this.txtPassword.Text + ";database = " + this.txtDatabase.Text + ";persist security info=True;Timeout=1000";
+            string strCon = " Server = " + this.txtServer.Text + ";UID = " + this.txtUserName.Text + ";PWD = " + this.txtPassword.Text + ";database = " + this.txtDatabase.Text + ";persist security info=True;Timeout=1000";
             // The Oracle form has no database part and replaces the SQL Server string entirely.
             if (this.rbOracle.Checked)
             {
-                str = "Data Source=" + this.txtServer.Text + "; Persist Security Info=True;User ID=" + this.txtUserName.Text + ";Password=" + this.txtPassword.Text;
+                strCon = "Data Source=" + this.txtServer.Text + "; Persist Security Info=True;User ID=" + this.txtUserName.Text + ";Password=" + this.txtPassword.Text;
             }
-            return str;
+            return strCon;
         }
 
         private void InitializeComponent()
@@ -255,145 +251,145 @@ namespace dbprocessUI
             this.button2 = new Button();
             this.grdRec.BeginInit();
             base.SuspendLayout();
-            this.txtPassword.Location = new Point(0x66, 0x5e);
+            this.txtPassword.Location = new Point(102, 94);
             this.txtPassword.Name = "txtPassword";
             this.txtPassword.PasswordChar = '*';
-            this.txtPassword.Size = new Size(0x98, 20);
+            this.txtPassword.Size = new Size(152, 20);
             this.txtPassword.TabIndex = 10;
             this.txtPassword.Text = "<password>";
             this.txtPassword.Visible = false;
-            this.txtUserName.Location = new Point(0x66, 0x4a);
+            this.txtUserName.Location = new Point(102, 74);
             this.txtUserName.Name = "txtUserName";
-            this.txtUserName.Size = new Size(0x98, 20);
+            this.txtUserName.Size = new Size(152, 20);
             this.txtUserName.TabIndex = 8;
             this.txtUserName.Text = "sa";
             this.txtUserName.Visible = false;
-            this.txtDatabase.Location = new Point(0x66, 0x36);
+            this.txtDatabase.Location = new Point(102, 54);
             this.txtDatabase.Name = "txtDatabase";
-            this.txtDatabase.Size = new Size(0x98, 20);
+            this.txtDatabase.Size = new Size(152, 20);
             this.txtDatabase.TabIndex = 6;
-            this.txtServer.Location = new Point(0x66, 0x22);
+            this.txtServer.Location = new Point(102, 34);
             this.txtServer.Name = "txtServer";
-            this.txtServer.Size = new Size(0x98, 20);
+            this.txtServer.Size = new Size(152, 20);
             this.txtServer.TabIndex = 4;
             this.txtServer.Text = "(local)\\sqlserver2008";
             this.label1.Font = new Font("Microsoft Sans Serif", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.label1.Location = new Point(3, -3);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0x90, 0x10);
+            this.label1.Size = new Size(144, 16);
             this.label1.TabIndex = 0;
             this.label1.Text = "Customer DataBase :";
             this.lblDatabase.Font = new Font("Microsoft Sans Serif", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.lblDatabase.Location = new Point(14, 0x37);
+            this.lblDatabase.Location = new Point(14, 55);
             this.lblDatabase.Name = "lblDatabase";
-            this.lblDatabase.Size = new Size(80, 0x10);
+            this.lblDatabase.Size = new Size(80, 16);
             this.lblDatabase.TabIndex = 5;
             this.lblDatabase.Text = "Database";
             this.lblDatabase.Visible = false;
             this.lblServer.Font = new Font("Microsoft Sans Serif", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.lblServer.Location = new Point(14, 0x22);
+            this.lblServer.Location = new Point(14, 34);
             this.lblServer.Name = "lblServer";
-            this.lblServer.Size = new Size(0x40, 0x10);
+            this.lblServer.Size = new Size(64, 16);
             this.lblServer.TabIndex = 3;
             this.lblServer.Text = "Server";
             this.lblServer.Visible = false;
             this.label6.Font = new Font("Microsoft Sans Serif", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.label6.Location = new Point(14, 0x4d);
+            this.label6.Location = new Point(14, 77);
             this.label6.Name = "label6";
-            this.label6.Size = new Size(80, 0x10);
+            this.label6.Size = new Size(80, 16);
             this.label6.TabIndex = 7;
             this.label6.Text = "LogIn";
             this.label6.Visible = false;
             this.label7.Font = new Font("Microsoft Sans Serif", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.label7.Location = new Point(14, 0x62);
+            this.label7.Location = new Point(14, 98);
             this.label7.Name = "label7";
-            this.label7.Size = new Size(80, 0x10);
+            this.label7.Size = new Size(80, 16);
             this.label7.TabIndex = 9;
             this.label7.Text = "Password";
             this.label7.Visible = false;
-            this.txtTableName.Location = new Point(0x160, 0x18);
+            this.txtTableName.Location = new Point(352, 24);
             this.txtTableName.Name = "txtTableName";
             this.txtTableName.Size = new Size(350, 20);
             this.txtTableName.TabIndex = 12;
             this.txtTableName.TextChanged += new EventHandler(this.txtTableName_TextChanged);
-            this.lblTableName.Location = new Point(280, 0x18);
+            this.lblTableName.Location = new Point(280, 24);
             this.lblTableName.Name = "lblTableName";
-            this.lblTableName.Size = new Size(0x49, 0x10);
+            this.lblTableName.Size = new Size(73, 16);
             this.lblTableName.TabIndex = 11;
             this.lblTableName.Text = "Table Name :";
-            this.lblFilterCondi.Location = new Point(0x110, 0x3a);
+            this.lblFilterCondi.Location = new Point(272, 58);
             this.lblFilterCondi.Name = "lblFilterCondi";
-            this.lblFilterCondi.Size = new Size(0x68, 0x10);
+            this.lblFilterCondi.Size = new Size(104, 16);
             this.lblFilterCondi.TabIndex = 13;
             this.lblFilterCondi.Text = "&Filter Condition:";
-            this.txtfilterCondi.Location = new Point(0x160, 0x36);
+            this.txtfilterCondi.Location = new Point(352, 54);
             this.txtfilterCondi.Multiline = true;
             this.txtfilterCondi.Name = "txtfilterCondi";
-            this.txtfilterCondi.Size = new Size(0x1c0, 60);
+            this.txtfilterCondi.Size = new Size(448, 60);
             this.txtfilterCondi.TabIndex = 14;
             this.txtfilterCondi.Enter += new EventHandler(this.txtfilterCondi_Enter);
-            this.txtInsertScript.Location = new Point(0x11, 0x121);
+            this.txtInsertScript.Location = new Point(17, 289);
             this.txtInsertScript.Multiline = true;
             this.txtInsertScript.Name = "txtInsertScript";
             this.txtInsertScript.ScrollBars = ScrollBars.Both;
-            this.txtInsertScript.Size = new Size(790, 0x52);
+            this.txtInsertScript.Size = new Size(790, 82);
             this.txtInsertScript.TabIndex = 20;
-            this.txtInsertUpdate.Location = new Point(0x11, 0x188);
+            this.txtInsertUpdate.Location = new Point(17, 392);
             this.txtInsertUpdate.Multiline = true;
             this.txtInsertUpdate.Name = "txtInsertUpdate";
             this.txtInsertUpdate.ScrollBars = ScrollBars.Both;
-            this.txtInsertUpdate.Size = new Size(0x30f, 0x60);
-            this.txtInsertUpdate.TabIndex = 0x16;
+            this.txtInsertUpdate.Size = new Size(783, 96);
+            this.txtInsertUpdate.TabIndex = 22;
             this.lblInsertScript.Location = new Point(8, 270);
             this.lblInsertScript.Name = "lblInsertScript";
-            this.lblInsertScript.Size = new Size(0x58, 0x10);
-            this.lblInsertScript.TabIndex = 0x11;
+            this.lblInsertScript.Size = new Size(88, 16);
+            this.lblInsertScript.TabIndex = 17;
             this.lblInsertScript.Text = "Insert Script";
-            this.lblInsertUpdate.Location = new Point(1, 0x176);
+            this.lblInsertUpdate.Location = new Point(1, 374);
             this.lblInsertUpdate.Name = "lblInsertUpdate";
-            this.lblInsertUpdate.Size = new Size(0x70, 0x10);
-            this.lblInsertUpdate.TabIndex = 0x15;
+            this.lblInsertUpdate.Size = new Size(112, 16);
+            this.lblInsertUpdate.TabIndex = 21;
             this.lblInsertUpdate.Text = "Insert/Update Script";
             this.grdRec.DataMember = "";
             this.grdRec.HeaderForeColor = SystemColors.ControlText;
-            this.grdRec.Location = new Point(6, 0x8d);
+            this.grdRec.Location = new Point(6, 141);
             this.grdRec.Name = "grdRec";
-            this.grdRec.Size = new Size(0x31c, 0x7a);
-            this.grdRec.TabIndex = 0x10;
-            this.cmdGenScript.Location = new Point(0x2d8, 0x108);
+            this.grdRec.Size = new Size(796, 122);
+            this.grdRec.TabIndex = 16;
+            this.cmdGenScript.Location = new Point(728, 264);
             this.cmdGenScript.Name = "cmdGenScript";
-            this.cmdGenScript.Size = new Size(0x48, 0x18);
-            this.cmdGenScript.TabIndex = 0x13;
+            this.cmdGenScript.Size = new Size(72, 24);
+            this.cmdGenScript.TabIndex = 19;
             this.cmdGenScript.Text = "&Gen. Script";
             this.cmdGenScript.Click += new EventHandler(this.cmdGenScript_Click);
-            this.cmdGetRec.Location = new Point(730, 0x76);
+            this.cmdGetRec.Location = new Point(730, 118);
             this.cmdGetRec.Name = "cmdGetRec";
-            this.cmdGetRec.Size = new Size(0x48, 0x18);
+            this.cmdGetRec.Size = new Size(72, 24);
             this.cmdGetRec.TabIndex = 15;
             this.cmdGetRec.Text = "Get &Record";
             this.cmdGetRec.Click += new EventHandler(this.cmdGetRec_Click);
             this.chkInsertWithCheck.Checked = true;
             this.chkInsertWithCheck.CheckState = CheckState.Checked;
-            this.chkInsertWithCheck.Location = new Point(120, 0x10d);
+            this.chkInsertWithCheck.Location = new Point(120, 269);
             this.chkInsertWithCheck.Name = "chkInsertWithCheck";
-            this.chkInsertWithCheck.Size = new Size(0x1b0, 0x10);
-            this.chkInsertWithCheck.TabIndex = 0x12;
+            this.chkInsertWithCheck.Size = new Size(432, 16);
+            this.chkInsertWithCheck.TabIndex = 18;
             this.chkInsertWithCheck.Text = "Insert with Check (eg. if not found then insert)";
-            this.txtSelectStatement.Location = new Point(0x11, 510);
+            this.txtSelectStatement.Location = new Point(17, 510);
             this.txtSelectStatement.Multiline = true;
             this.txtSelectStatement.Name = "txtSelectStatement";
             this.txtSelectStatement.ScrollBars = ScrollBars.Both;
-            this.txtSelectStatement.Size = new Size(790, 0x41);
-            this.txtSelectStatement.TabIndex = 0x18;
-            this.label2.Location = new Point(8, 0x1eb);
+            this.txtSelectStatement.Size = new Size(790, 65);
+            this.txtSelectStatement.TabIndex = 24;
+            this.label2.Location = new Point(8, 491);
             this.label2.Name = "label2";
-            this.label2.Size = new Size(0xbc, 0x10);
-            this.label2.TabIndex = 0x17;
+            this.label2.Size = new Size(188, 16);
+            this.label2.TabIndex = 23;
             this.label2.Text = "Select Statement with Values";
             this.rbOracle.AutoSize = true;
-            this.rbOracle.Location = new Point(0x52, 12);
+            this.rbOracle.Location = new Point(82, 12);
             this.rbOracle.Name = "rbOracle";
-            this.rbOracle.Size = new Size(0x38, 0x11);
+            this.rbOracle.Size = new Size(56, 17);
             this.rbOracle.TabIndex = 2;
             this.rbOracle.TabStop = true;
             this.rbOracle.Text = "&Oracle";
@@ -402,42 +398,42 @@ namespace dbprocessUI
             this.rbSqlSer.AutoSize = true;
             this.rbSqlSer.Location = new Point(6, 12);
             this.rbSqlSer.Name = "rbSqlSer";
-            this.rbSqlSer.Size = new Size(0x4a, 0x11);
+            this.rbSqlSer.Size = new Size(74, 17);
             this.rbSqlSer.TabIndex = 1;
             this.rbSqlSer.TabStop = true;
             this.rbSqlSer.Text = "&Sql Server";
             this.rbSqlSer.UseVisualStyleBackColor = true;
             this.rbSqlSer.CheckedChanged += new EventHandler(this.rbSqlSer_CheckedChanged);
             this.cmdExit.DialogResult = DialogResult.Cancel;
-            this.cmdExit.Location = new Point(730, 0x245);
+            this.cmdExit.Location = new Point(730, 581);
             this.cmdExit.Name = "cmdExit";
-            this.cmdExit.Size = new Size(0x48, 0x18);
-            this.cmdExit.TabIndex = 0x19;
+            this.cmdExit.Size = new Size(72, 24);
+            this.cmdExit.TabIndex = 25;
             this.cmdExit.Text = "E&xit";
             this.cmdExit.Click += new EventHandler(this.cmdExit_Click);
-            this.lblRecords.Location = new Point(8, 0x7c);
+            this.lblRecords.Location = new Point(8, 124);
             this.lblRecords.Name = "lblRecords";
-            this.lblRecords.Size = new Size(0x58, 0x10);
-            this.lblRecords.TabIndex = 0x1a;
+            this.lblRecords.Size = new Size(88, 16);
+            this.lblRecords.TabIndex = 26;
             this.lblRecords.Text = "Records:";
-            this.button1.Location = new Point(0x21a, 0x108);
+            this.button1.Location = new Point(538, 264);
             this.button1.Name = "button1";
-            this.button1.Size = new Size(130, 0x17);
-            this.button1.TabIndex = 0x1b;
+            this.button1.Size = new Size(130, 23);
+            this.button1.TabIndex = 27;
             this.button1.Text = "WriteXml";
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new EventHandler(this.button1_Click);
-            this.button2.Location = new Point(0xaf, -3);
+            this.button2.Location = new Point(175, -3);
             this.button2.Name = "button2";
-            this.button2.Size = new Size(0x4f, 0x25);
-            this.button2.TabIndex = 0x1c;
+            this.button2.Size = new Size(79, 37);
+            this.button2.TabIndex = 28;
             this.button2.Text = "Connection";
             this.button2.UseVisualStyleBackColor = true;
             this.button2.Click += new EventHandler(this.button2_Click);
             base.AcceptButton = this.cmdGenScript;
             base.AutoScaleBaseSize = new Size(5, 13);
             base.CancelButton = this.cmdExit;
-            base.ClientSize = new Size(0x324, 0x25e);
+            base.ClientSize = new Size(804, 606);
             base.Controls.Add(this.button2);
             base.Controls.Add(this.button1);
             base.Controls.Add(this.lblRecords);
