@@ -91,11 +91,11 @@ namespace dbprocessUI
         {
             if (this.plCommonValidate())
             {
-                string strFranchiseID = txtTables.Text.Trim();
+                string strTables = txtTables.Text.Trim();
 
                 // Split always returns at least one element, so blank entries are skipped per name
                 // inside getXMLDS, which reads txtTables again itself.
-                string[] Tables = strFranchiseID.Split(',');
+                string[] Tables = strTables.Split(',');
                 if (Tables.Length > 0)
                 {
                     this.getXMLDS(xmlFileName, "add");
@@ -107,9 +107,9 @@ namespace dbprocessUI
         {
             if (this.plCommonValidate())
             {
-                string strFranchiseID = txtTables.Text.Trim();
+                string strTables = txtTables.Text.Trim();
 
-                string[] Tables = strFranchiseID.Split(',');
+                string[] Tables = strTables.Split(',');
                 if (Tables.Length > 0)
                 {
                     // Remove rewrites the file without the named tables, so the user confirms
@@ -161,9 +161,9 @@ namespace dbprocessUI
 
             if (fileName != null && fileName != string.Empty)
             {
-                string strFranchiseID = txtTables.Text.Trim();
+                string strTables = txtTables.Text.Trim();
 
-                string[] Tables = strFranchiseID.Split(',');
+                string[] Tables = strTables.Split(',');
                 if (Tables.Length > 0)
                 {
                     DataSet ds = new DataSet();
@@ -308,9 +308,9 @@ namespace dbprocessUI
                     // Closes the file before it is overwritten below.
                     reader.Close();
 
-                    string strFranchiseID = txtTables.Text.Trim();
+                    string strTables = txtTables.Text.Trim();
 
-                    string[] Tables = strFranchiseID.Split(',');
+                    string[] Tables = strTables.Split(',');
                     if(Tables.Length > 0)
                     {
                         DataBase DB = new DataBase();
