@@ -252,7 +252,7 @@ namespace dbprocessUI
             if (goAhead)
             {
                 string tblName;
-                string strInsCmd;
+                string strColumnName;
                 string strFile;
                 if (processType == "SCRIPT")
                 {
@@ -265,7 +265,7 @@ namespace dbprocessUI
 
                 // Only a script run writes a file; the writer is closed however the loop ends.
                 using (TextWriter strPreScript = processType == "SCRIPT" ? new StreamWriter(strFile) : TextWriter.Null)
-                for (int rowNo = 0; rowNo < xmlDs.Tables.Count; rowNo++)
+                for (int tableNo = 0; tableNo < xmlDs.Tables.Count; tableNo++)
                 {
                     string strPre1 = "";
                     string strPre2 = "";
@@ -275,13 +275,13 @@ namespace dbprocessUI
                     string updCmdTxt = "";
                     string valueTxt="";
                     bool executeSqlScript = true;
-                    tblName = xmlDs.Tables[rowNo].TableName.ToString();
+                    tblName = xmlDs.Tables[tableNo].TableName.ToString();
                     pryIdKeyName = tblName.ToUpper().Trim() + "ID"; ;
 
                     // check whether the primary key is accounted as per standars with table name first
                     try
                     {
-                        string strPryNameTemp = xmlDs.Tables[rowNo].Columns[pryIdKeyName].ColumnName;
+                        string strPryNameTemp = xmlDs.Tables[tableNo].Columns[pryIdKeyName].ColumnName;
                     }
                     catch
                     {
@@ -302,9 +302,9 @@ namespace dbprocessUI
                             curColExecute = 0;
                             for (int curColumn = 0; curColumn < xmlDs.Tables[tblName].Columns.Count; curColumn++)
                             {
-                                strInsCmd = xmlDs.Tables[tblName].Columns[curColumn].ColumnName;
+                                strColumnName = xmlDs.Tables[tblName].Columns[curColumn].ColumnName;
                                 valueTxt = "";
-                                if (strInsCmd.Trim().ToLower() != "dno")
+                                if (strColumnName.Trim().ToLower() != "dno")
                                 {  
                                     if (curColExecute > 0)
                                     {
@@ -312,9 +312,9 @@ namespace dbprocessUI
                                         strPre2 = strPre2 + " , ";
                                         updCmdTxt = updCmdTxt + " , ";
                                     }
-                                    strPre1 = strPre1 + " " + quoteIdentifier(strInsCmd);
-                                    updCmdTxt = updCmdTxt + " " + quoteIdentifier(strInsCmd) + " = ";
-                                    if (xmlDs.Tables[tblName].Rows[curRow][strInsCmd] == System.DBNull.Value)
+                                    strPre1 = strPre1 + " " + quoteIdentifier(strColumnName);
+                                    updCmdTxt = updCmdTxt + " " + quoteIdentifier(strColumnName) + " = ";
+                                    if (xmlDs.Tables[tblName].Rows[curRow][strColumnName] == System.DBNull.Value)
                                     {
                                         valueTxt = " null ";
                                         strPre2 = strPre2 + " null ";
@@ -322,35 +322,35 @@ namespace dbprocessUI
                                     }
                                     else
                                     {
-                                        if (xmlDs.Tables[tblName].Columns[strInsCmd].DataType.ToString() == "System.DateTime")
+                                        if (xmlDs.Tables[tblName].Columns[strColumnName].DataType.ToString() == "System.DateTime")
                                         {
                                             DateTime datetime = new DateTime();
-                                            datetime = DateTime.Parse(xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString());
+                                            datetime = DateTime.Parse(xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString());
                                             valueTxt = " '" + Common.Utility.CleanDateTime(datetime.ToString()) + "' ";
                                             strPre2 = strPre2 + valueTxt;
                                             updCmdTxt = updCmdTxt + valueTxt;
                                         }
-                                        if (xmlDs.Tables[tblName].Columns[strInsCmd].DataType.ToString() != "System.DateTime")
+                                        if (xmlDs.Tables[tblName].Columns[strColumnName].DataType.ToString() != "System.DateTime")
                                         {
-                                            valueTxt = " '" + (xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString().Replace("'", "''") == null ?
-                                                " null " : xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString().Replace("'", "''")) + "' ";
+                                            valueTxt = " '" + (xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString().Replace("'", "''") == null ?
+                                                " null " : xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString().Replace("'", "''")) + "' ";
                                             strPre2 = strPre2 + valueTxt;
                                             updCmdTxt = updCmdTxt + valueTxt;
                                         }
                                     }
                                     if (processType == "COMPARE")
                                     {
-                                        string strBtr;
+                                        string strCompareSql;
                                         string strConnection;
-                                        strBtr = " insert into FV (db,tbl,PryF,PryFV,F,FV)  values('"+(strDbName4Compare ?? "").Replace("'", "''")+"','"+tblName.Replace("'", "''")+"','" +
-                                            pryIdKeyName.Replace("'", "''") + "','" + pryIdValue.Replace("'", "''") + "','" + strInsCmd.Replace("'", "''") + "'," + valueTxt + ")";
+                                        strCompareSql = " insert into FV (db,tbl,PryF,PryFV,F,FV)  values('"+(strDbName4Compare ?? "").Replace("'", "''")+"','"+tblName.Replace("'", "''")+"','" +
+                                            pryIdKeyName.Replace("'", "''") + "','" + pryIdValue.Replace("'", "''") + "','" + strColumnName.Replace("'", "''") + "'," + valueTxt + ")";
                                         strConnection = System.Configuration.ConfigurationManager.AppSettings["CompareDbConString"];
                                         dataBase = new DataBase(DataBase.getDefaultProviderName(), strConnection);
                                         try
                                         {
                                             using (IDbConnection conn = dataBase.GetConnection())
                                             {
-                                                dataBase.ExecuteNonQuery(conn, CommandType.Text, strBtr);
+                                                dataBase.ExecuteNonQuery(conn, CommandType.Text, strCompareSql);
                                                 conn.Close();
                                             }
                                         }
@@ -452,9 +452,9 @@ namespace dbprocessUI
             string strSql;
             DataBase dataBase = new DataBase();
             
-            for (int rowNo = 0; rowNo < xmlDs.Tables.Count; rowNo++)
+            for (int tableNo = 0; tableNo < xmlDs.Tables.Count; tableNo++)
             {
-                tblName = xmlDs.Tables[rowNo].TableName.ToString();
+                tblName = xmlDs.Tables[tableNo].TableName.ToString();
                 for (int curRow = 0; curRow < xmlDs.Tables[tblName].Rows.Count; curRow++)
                 {
                     strSql = xmlDs.Tables[tblName].Rows[curRow]["sqlScript"].ToString();
@@ -813,9 +813,9 @@ namespace dbprocessUI
                 IDbTransaction tran = cn.BeginTransaction(IsolationLevel.ReadUncommitted);
                 try
                 {
-                    for (int rowNo = 0; rowNo < xmlDs.Tables.Count; rowNo++)
+                    for (int tableNo = 0; tableNo < xmlDs.Tables.Count; tableNo++)
                     {
-                        string strInsCmd;
+                        string strColumnName;
                         string strPre1 = "";
                         string strPre2 = "";
                         string exeCmdTxt = "";
@@ -826,13 +826,13 @@ namespace dbprocessUI
                         string locId = "";
                         bool executeSqlScript = true;
 
-                        tblName = xmlDs.Tables[rowNo].TableName.ToString();
+                        tblName = xmlDs.Tables[tableNo].TableName.ToString();
                         pryIdKeyName = tblName.ToUpper().Trim() + "ID"; ;
 
                         // check whether the primary key is accounted as per standars with table name first
                         try
                         {
-                            string strPryNameTemp = xmlDs.Tables[rowNo].Columns[pryIdKeyName].ColumnName;
+                            string strPryNameTemp = xmlDs.Tables[tableNo].Columns[pryIdKeyName].ColumnName;
                         }
                         catch (Exception error)
                         {
@@ -856,9 +856,9 @@ namespace dbprocessUI
                                 bool isValidToSave = false;
                                 for (int curColumn = 0; curColumn < xmlDs.Tables[tblName].Columns.Count; curColumn++)
                                 {
-                                    strInsCmd = xmlDs.Tables[tblName].Columns[curColumn].ColumnName;
+                                    strColumnName = xmlDs.Tables[tblName].Columns[curColumn].ColumnName;
                                     valueTxt = "";
-                                    if (strInsCmd.Trim().ToLower() != "dno")
+                                    if (strColumnName.Trim().ToLower() != "dno")
                                     {
                                         if (curColExecute > 0)
                                         {
@@ -866,12 +866,12 @@ namespace dbprocessUI
                                             strPre2 = strPre2 + " , ";
                                             updCmdTxt = updCmdTxt + " , ";
                                         }
-                                        strPre1 = strPre1 + " " + quoteIdentifier(strInsCmd);
-                                        updCmdTxt = updCmdTxt + " " + quoteIdentifier(strInsCmd) + " = ";
+                                        strPre1 = strPre1 + " " + quoteIdentifier(strColumnName);
+                                        updCmdTxt = updCmdTxt + " " + quoteIdentifier(strColumnName) + " = ";
                                         
-                                        if (strInsCmd.ToUpper().Trim() == "LOCID")
+                                        if (strColumnName.ToUpper().Trim() == "LOCID")
                                         {
-                                            locId = xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString().Replace("'", "''");
+                                            locId = xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString().Replace("'", "''");
                                             if (locId == syncLocId)
                                             {
                                                 isValidToSave = true;
@@ -879,26 +879,26 @@ namespace dbprocessUI
 
                                         }
                                         
-                                        if (xmlDs.Tables[tblName].Rows[curRow][strInsCmd] == System.DBNull.Value)
+                                        if (xmlDs.Tables[tblName].Rows[curRow][strColumnName] == System.DBNull.Value)
                                         {
                                             valueTxt = " null ";
                                         }
-                                        else if (strInsCmd.ToUpper().Trim() == "PHID")
+                                        else if (strColumnName.ToUpper().Trim() == "PHID")
                                         {
                                             valueTxt = " '" + locId + "' ";
                                         }
                                         else
                                         {
-                                            if (xmlDs.Tables[tblName].Columns[strInsCmd].DataType.ToString() == "System.DateTime")
+                                            if (xmlDs.Tables[tblName].Columns[strColumnName].DataType.ToString() == "System.DateTime")
                                             {
                                                 DateTime datetime = new DateTime();
-                                                datetime = DateTime.Parse(xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString());
+                                                datetime = DateTime.Parse(xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString());
                                                 valueTxt = " '" + Common.Utility.CleanDateTime(datetime.ToString()) + "' ";
                                             }
-                                            if (xmlDs.Tables[tblName].Columns[strInsCmd].DataType.ToString() != "System.DateTime")
+                                            if (xmlDs.Tables[tblName].Columns[strColumnName].DataType.ToString() != "System.DateTime")
                                             {
-                                                valueTxt = " '" + (xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString().Replace("'", "''") == null ?
-                                                    " null " : xmlDs.Tables[tblName].Rows[curRow][strInsCmd].ToString().Replace("'", "''")) + "' ";
+                                                valueTxt = " '" + (xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString().Replace("'", "''") == null ?
+                                                    " null " : xmlDs.Tables[tblName].Rows[curRow][strColumnName].ToString().Replace("'", "''")) + "' ";
                                             }
                                         }
 
@@ -950,9 +950,9 @@ namespace dbprocessUI
                 }
                 catch (Exception error)
                 {
-                    string strErrPst;
-                    strErrPst = " Updation Process is Terminated due to Following error \n " + error.ToString();
-                    throw new Exception(strErrPst);
+                    string strError;
+                    strError = " Updation Process is Terminated due to Following error \n " + error.ToString();
+                    throw new Exception(strError);
                 }
                 finally
                 {
