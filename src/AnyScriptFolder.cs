@@ -259,8 +259,7 @@ namespace dbprocessUI
                     }
                 }
                 
-                string st = "osql.exe";
-                DbProcessUIHelper.runFile(st, "/S " + serverName + " /d " + dataBaseName + " /U " + userName + " /P " + passWord +
+                DbProcessUIHelper.runFile("osql.exe", "/S " + serverName + " /d " + dataBaseName + " /U " + userName + " /P " + passWord +
                  " /i \"" + runName + "\"");
                 // The temp copy is removed once it has run.
                 if (runName != fileName) File.Delete(runName);
@@ -326,7 +325,7 @@ namespace dbprocessUI
             {
                 using (IDbConnection conn = dbScriptStatus.GetConnection())
                 {
-                    int insrtVal = dbScriptStatus.ExecuteNonQuery(conn, CommandType.Text, strINQry);
+                    dbScriptStatus.ExecuteNonQuery(conn, CommandType.Text, strINQry);
                 }
             }
             catch (Exception ex)
