@@ -523,7 +523,7 @@ namespace dbprocessUI
 		private void  button1_Click(object sender, System.EventArgs e)
 		{
 			// check the availability of  database 
-            DbProcessHelper  DbProcessHelper = new DbProcessHelper();
+            DbProcessHelper  dbProcessHelper = new DbProcessHelper();
 			DbProcessDataHelper objDbProcessDataHelper = new DbProcessDataHelper();
             string strCon = getConString();
             if (!objDbProcessDataHelper.isValidConString(strCon))
@@ -604,7 +604,7 @@ namespace dbprocessUI
             string cmdText = this.getConString();
 
             // check the availability of  database 
-            DbProcessHelper DbProcessHelper = new DbProcessHelper();
+            DbProcessHelper dbProcessHelper = new DbProcessHelper();
 
             // check the connection string is valid
             DbProcessDataHelper objDbProcessDataHelper = new DbProcessDataHelper();
@@ -642,7 +642,7 @@ namespace dbprocessUI
             
             if ( DataRevSystem == "0")
             {
-                DbProcessHelper.updateDSForSync(ds, syncLocId);
+                dbProcessHelper.updateDSForSync(ds, syncLocId);
             }
             // add the tree for this branch.
             objDbProcessDataHelper.generateAcTree();
@@ -656,8 +656,8 @@ namespace dbprocessUI
 			string xmlFileName ="";
 		
 			string strCon  = getConString();
-			DbProcessHelper DbProcessHelper = new DbProcessHelper();
-			string cmdTxt = " select locsec.brpfix from locsec where locsec.locsecid = '" + DbProcessHelper.getActivePhid() + "'";
+			DbProcessHelper dbProcessHelper = new DbProcessHelper();
+			string cmdTxt = " select locsec.brpfix from locsec where locsec.locsecid = '" + dbProcessHelper.getActivePhid() + "'";
 			DataAccess.DataBase objDataBase = new DataBase() ;
 			
 			if (strCon != null && strCon != string.Empty)
@@ -779,14 +779,14 @@ namespace dbprocessUI
 		}
 		private string genXmlFilename()
 		{
-			DbProcessHelper DbProcessHelper = new DbProcessHelper();
+			DbProcessHelper dbProcessHelper = new DbProcessHelper();
 			string strRet ;
 			string baseDir =Application.StartupPath;
 			if (!System.IO.Directory.Exists(baseDir + "\\SendItem")) System.IO.Directory.CreateDirectory(baseDir + "\\SendItem" );
 			// Builds StartupPath\SendItem\<year>\<phid><MM><DD>.XML, where month 3 and day 7 give
 			// "0307". Only the SendItem folder is created here, so the year folder must exist
 			// before the file is written.
-			strRet = baseDir + "\\SendItem\\" + this.dtpTdt.Value.Year.ToString() +"\\" + DbProcessHelper.getActivePhid().ToString() + dtpTdt.Value.Month.ToString().Trim().PadLeft(2,char.Parse("0")) + dtpTdt.Value.Day.ToString().Trim().PadLeft(2,char.Parse("0")) + ".XML";
+			strRet = baseDir + "\\SendItem\\" + this.dtpTdt.Value.Year.ToString() +"\\" + dbProcessHelper.getActivePhid().ToString() + dtpTdt.Value.Month.ToString().Trim().PadLeft(2,char.Parse("0")) + dtpTdt.Value.Day.ToString().Trim().PadLeft(2,char.Parse("0")) + ".XML";
 			return strRet;
 
 		}

@@ -600,7 +600,7 @@ namespace dbprocessUI
 
 		private void DbUpdate_Load(object sender, System.EventArgs e)
 		{
-			string pt=System.Environment.CurrentDirectory.ToString();
+			string curDir=System.Environment.CurrentDirectory.ToString();
 			// The provider name is compared in lower case, so any casing of
 			// System.Data.OracleClient selects Oracle. Setting Checked fires the radio handlers,
 			// which overwrite every connection box with that provider's defaults.
@@ -617,13 +617,13 @@ namespace dbprocessUI
 			// Moves the default roots onto the drive of the current directory, e.g. running from
 			// "E:\tools" turns "D:\SMARTOGLE" into "E:\SMARTOGLE". This is skipped when the path
 			// starts with "\", as a UNC path does.
-			if(pt.Substring(0,1)!="\\")
+			if(curDir.Substring(0,1)!="\\")
 			{
-				string t=pt.Substring(0,1);
+				string drive=curDir.Substring(0,1);
 				// Changing this text fires txtSmartOglePath_TextChanged. Unless manual file refs
 				// are ticked, that rebuilds all five file paths under the new root.
-				txtSmartOglePath.Text=t+txtSmartOglePath.Text.Substring(1);
-				txtSmartDataPath.Text=t+txtSmartDataPath.Text.Substring(1);
+				txtSmartOglePath.Text=drive+txtSmartOglePath.Text.Substring(1);
+				txtSmartDataPath.Text=drive+txtSmartDataPath.Text.Substring(1);
 			}
 
 		}
@@ -814,7 +814,7 @@ namespace dbprocessUI
 					DbProcessUIHelper.runFile(this.txtSyncToolFile.Text,"");
 					// Source and destination values are padded to 20 characters so the two columns
 					// line up. A longer value pushes the right column out of line.
-					string q="INSTRUCTION FOR  MSSQL SYNC TOLLKIT PROCESS:                       -------------------------------------------------------------------------------    \n"+
+					string instruction="INSTRUCTION FOR  MSSQL SYNC TOLLKIT PROCESS:                       -------------------------------------------------------------------------------    \n"+
 						" After completion of MsSql Sync Setup it will load MSSQL Sync Toolkit Lite Ver.2.3 Software \n"+
 						" Here after You may observe MSSQL Sync Tool Process Dialog Box : \n"+
 						" [Please Don’t terminate the process After completion of the process bar press Continue button]        \n"+
@@ -835,7 +835,7 @@ namespace dbprocessUI
 						"  SYNC PROCESS IS EXECUTED WITHOUT ERROR ? ";
 					// Answering No returns before the table clearing below, so the customer tables
 					// are left as they were.
-					if(MessageBox.Show(q,"Sync ToolKit Instraction ",MessageBoxButtons.YesNo)==DialogResult.No)
+					if(MessageBox.Show(instruction,"Sync ToolKit Instraction ",MessageBoxButtons.YesNo)==DialogResult.No)
 					{
 						MessageBox.Show(" Warning !!!! Sync Process is Terminated by user ! Retry ");
 						result=result+"  Warning !!!!  Sync Process is Terminated by user ! Retry   \n";

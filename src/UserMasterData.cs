@@ -89,7 +89,7 @@ namespace dbprocessUI
             if (processType == "GET")
             {
                 // The source ID starts disabled because "All" starts checked.
-                // ucCheckBoxEditor1_CheckedChanged re-enables it when "All" is cleared.
+                // chkIsAllSourceLoc_CheckedChanged re-enables it when "All" is cleared.
                 txtSourceLocId.Enabled =false;
             }
 
@@ -374,7 +374,7 @@ namespace dbprocessUI
             this.chkIsAllSourceLoc.Size = new System.Drawing.Size(44, 19);
             this.chkIsAllSourceLoc.TabIndex = 38;
             this.chkIsAllSourceLoc.Text = "All ";
-            this.chkIsAllSourceLoc.CheckedChanged += new System.EventHandler(this.ucCheckBoxEditor1_CheckedChanged);
+            this.chkIsAllSourceLoc.CheckedChanged += new System.EventHandler(this.chkIsAllSourceLoc_CheckedChanged);
             // 
             // cmdBrowser
             // 
@@ -540,7 +540,7 @@ namespace dbprocessUI
             DbProcessHelper helper = new DbProcessHelper();
             string strSql;
 			DbProcessDataHelper dataHelper = new DbProcessDataHelper();
-			string strPhid ;
+			string strFieldList ;
 			// Single quotes are doubled so the IDs can sit inside SQL string literals.
 			string strOldPhId = txtSourceLocId.Text.ToString().Replace("'", "''");
 			string strNewPhId = txtDestiLocId.Text.ToString().Replace("'", "''");
@@ -589,8 +589,8 @@ namespace dbprocessUI
                     // dno, phid, uid, aid and ucid are left out of the copied columns and added
                     // back as constants: phid becomes the destination location ID, UID becomes
                     // '#ADMIN', and UCID and Aid become null.
-                    strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
-                    strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as Phid,'#ADMIN' as UID, null as UCID,null as Aid from " + sourceTable +" ";
+                    strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
+                    strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as Phid,'#ADMIN' as UID, null as UCID,null as Aid from " + sourceTable +" ";
                     // Each table's key column is its table name plus "ID". Keys starting with '#'
                     // are never exported.
                     strCondi = " where " +  sourceTable + "ID not like '#%'  " + strLocCondi ;
@@ -616,8 +616,8 @@ namespace dbprocessUI
                     dr = dsTblList.Tables[0].Rows[j];
                     sourceTable = dr["tblname"].ToString().Trim();
 
-                    strPhid  = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid') ");
-                    strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as PhId  from " + sourceTable +" ";
+                    strFieldList  = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid') ");
+                    strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as PhId  from " + sourceTable +" ";
                     strCondi = " where " +  sourceTable + "ID not like '#%'  " + strLocCondi ;
                     if(chkExcludeParty.Checked)
                     {
@@ -637,8 +637,8 @@ namespace dbprocessUI
                 //===================== AllMast ============================================================
                 
                     sourceTable = "AllMast";
-                    strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
-                    strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable;
+                    strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
+                    strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable;
 
                     strSql += " where " +  sourceTable + "ID not like '#%'  " + strLocCondi ;
                     
@@ -651,8 +651,8 @@ namespace dbprocessUI
 
                 //===================== User Mast ============================================================
                 sourceTable = "UserM";
-                strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid') ");
-                strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId  from " + sourceTable +" ";
+                strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid') ");
+                strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId  from " + sourceTable +" ";
                 // Users without a role are never exported.
                 strCondi = " where " +  sourceTable + "ID not like '#%'  and rolemastid is not null " + strLocCondi ;
                 strSql += strCondi;
@@ -664,8 +664,8 @@ namespace dbprocessUI
                 // Kept apart from strCondi because the same filter is reused below to limit
                 // NoConfig and NoTran to the NoMast rows that were exported.
                 string strCondiNoMast = "";
-                strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
-                strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable;
+                strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
+                strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable;
                 strCondiNoMast = " where " +  sourceTable + "ID not like '#%' " + strLocCondi ;
                 // The "is not null" filter is needed because NOT IN against a subquery that
                 // returns any NULL matches no rows at all, which would drop every NoMast row.
@@ -686,8 +686,8 @@ namespace dbprocessUI
                     {
                         sourceTable = "NoTran";
                     }
-                    strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
-                    strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId from " + sourceTable ;
+                    strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
+                    strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId from " + sourceTable ;
                     strCondi = " where " +  sourceTable + "ID not like '#%'  " + strLocCondi ;
                     
                     strSql += strCondi;
@@ -699,23 +699,23 @@ namespace dbprocessUI
                 }
                 //=================== LocSec =============================================================
                 sourceTable = "locsec";
-                strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
-                strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable ;
+                strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid','uid','aid','ucid') ");
+                strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId,'#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable ;
                 
                 strSql += " where 1=1 " + strLocCondi ;
                 dataHelper.fillDataToDsByTbl(sourceTable,strSql, dtsView);
                 
                 //=================== LocuView =============================================================
                 sourceTable = "locview";
-                strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
-                strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId from " + sourceTable + " where   locsecid = '"+ strNewPhId +"'" + strLocCondi ;
+                strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
+                strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId from " + sourceTable + " where   locsecid = '"+ strNewPhId +"'" + strLocCondi ;
                 
                 dataHelper.fillDataToDsByTbl(sourceTable,strSql, dtsView);
 
                 //=================== LocRight =============================================================
                 sourceTable = "locright";
-                strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
-                strSql  = " select " + strPhid + ", '" +  strNewPhId +"' as phId from " + sourceTable + " where  locsecid = '"+ strNewPhId +"'" + strLocCondi ;
+                strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','phid' ) ");
+                strSql  = " select " + strFieldList + ", '" +  strNewPhId +"' as phId from " + sourceTable + " where  locsecid = '"+ strNewPhId +"'" + strLocCondi ;
                 
                 dataHelper.fillDataToDsByTbl(sourceTable,strSql, dtsView);
 
@@ -739,8 +739,8 @@ namespace dbprocessUI
                 {
                     dr = dsTblList.Tables[0].Rows[j];
                     sourceTable = dr["tblname"].ToString().Trim();
-                    strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','uid','aid','ucid') ");
-                    strSql  = " select " + strPhid + ", '#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable +" ";
+                    strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','uid','aid','ucid') ");
+                    strSql  = " select " + strFieldList + ", '#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable +" ";
                     strCondi = " where " +  sourceTable + "ID not like '#%' and r=0  " ;
                     strSql += strCondi;
  				
@@ -749,8 +749,8 @@ namespace dbprocessUI
                 if(isItmastRec)
                 {
                     sourceTable  = "itmast";
-                    strPhid = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','uid','aid','ucid') ");
-                    strSql  = " select " + strPhid + ", '#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable +" ";
+                    strFieldList = dataHelper.getFieldListByCondi(" tblname ='" + sourceTable +  "' and name not in('dno','uid','aid','ucid') ");
+                    strSql  = " select " + strFieldList + ", '#ADMIN' as UID,null as UCID,null as Aid from " + sourceTable +" ";
                     strCondi = " where " +  sourceTable + "ID not like '#%' and r=0  ";
                     strCondi = strCondi + " and edt >= '" + strFDtCri.ToString() + "' ";
                     strSql += strCondi;
@@ -957,7 +957,7 @@ namespace dbprocessUI
             initialiseFilterObj();
         }
 
-        private void ucCheckBoxEditor1_CheckedChanged(object sender, System.EventArgs e)
+        private void chkIsAllSourceLoc_CheckedChanged(object sender, System.EventArgs e)
         {
             if(chkIsAllSourceLoc.Checked)
             {

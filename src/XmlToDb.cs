@@ -327,14 +327,14 @@ namespace dbprocessUI
 		}
 		private void cmdUdateXml_Click(object sender, System.EventArgs e)
 		{
-			// t is true only for an existing file; any other path falls through to the folder
+			// isFile is true only for an existing file; any other path falls through to the folder
 			// branch.
-			bool t= false;
+			bool isFile= false;
 			try
 			{
 			if(System.IO.File.Exists(this.txtXmlFile.Text))
 			{
-				t= true;
+				isFile= true;
 			}
 			else
 			{
@@ -343,9 +343,9 @@ namespace dbprocessUI
 			}
 			catch
 			{
-				t=false;
+				isFile=false;
 			}
-            if (t)
+            if (isFile)
             {
 
                 if (this.txtXmlFile.Text.ToLower().EndsWith(".xml"))
