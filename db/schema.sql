@@ -1,4 +1,4 @@
--- dbprocessUI database, plainest working form: only the tables and columns the jobs use, each
+-- dbprocessUI database, plainest working form: only the tables and columns the screens use, each
 -- keyed <Table>ID. For MariaDB started in MSSQL mode by stubs/start-db.sh. A table's Edt column
 -- comment is its sync code (FieldList.flddesc): 'M..' master, 'T..' transaction.
 
